@@ -361,7 +361,7 @@ public class DlgShop : MonoBehaviour
             ItemUI[taget1, taget2].UIzhekou.SetActive(m_itemStore[j].m_state == eItemStore_State.TimeLimited);
             ItemUI[taget1, taget2].UIhot.SetActive(m_itemStore[j].m_state == eItemStore_State.Hot);
             ItemUI[taget1, taget2].UIJiage2.text = m_itemStore[j].m_saleValue.ToString();
-            ItemUI[taget1, taget2].itemid = (uint)m_itemStore[j].m_itemId;
+            ItemUI[taget1, taget2].itemid = (int)m_itemStore[j].m_itemId;
             // In GameScene after the game ends, the slot for item 18 gets the guide effect.
             if (ItemUI[taget1, taget2].itemid == 18 && Application.loadedLevelName == "GameScene" && InGameManager.endOfGame)
             {

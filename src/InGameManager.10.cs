@@ -335,7 +335,7 @@ public partial class InGameManager : MonoBehaviour
 
                                         // The crossing cell found in drugaLista is not marked
                                         // again.
-                                        if (!scriptaKojisePuniAsText.vecProverena && drugaLista[i] != drugaLista[lopticeNaPresekuProvera] && !scriptaKojisePuniAsText.dontDestroyThisTurn)
+                                        if (!scriptaKojisePuniAsText.vecProverena && drugaLista[i] != azuriranaLista[lopticeNaPresekuProvera] && !scriptaKojisePuniAsText.dontDestroyThisTurn)
                                         {
                                             scriptaKojisePuniAsText.krecemSe = true;
                                             scriptaKojisePuniAsText.redniBrojUlancu = indexLanca++;

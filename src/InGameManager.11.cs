@@ -559,7 +559,7 @@ public partial class InGameManager : MonoBehaviour
 				int check_ver;
 				// CheckLOrT compares an x line with a y line. A result of 1000 or more means they
 				// cross, and the result minus 1000 is the index in the first list of the piece
-				// that becomes special. -42 sends the code down the bomb-creating path.
+				// that becomes special. -42 means no crossing; any other value is the bomb cell.
 				check_ver=CheckLOrT(ver_left,hor_up);
 				if (check_ver>=1000) {
 					for(int j=0;j<ver_left.Count;j++){
@@ -633,7 +633,7 @@ public partial class InGameManager : MonoBehaviour
 					// or queue these cells a second time.
 					ver_left=new List<Vector2>();
 					hor_up=new List<Vector2>();
-				} else if (check_ver==-42){
+				} else if (check_ver!=-42){
 					Debug.Log(5555);
 					for(int j=0;j<ver_left.Count;j++){
 						if ((glavnaMatrica[(int)ver_left[j].x,(int)ver_left[j].y])!=null){
@@ -780,7 +780,7 @@ public partial class InGameManager : MonoBehaviour
 					ver_left=new List<Vector2>();
 					hor_down=new List<Vector2>();
 
-				} else if (check_ver==-42){
+				} else if (check_ver!=-42){
 					Debug.Log(5555);
 					for(int j=0;j<ver_left.Count;j++){
 						if ((glavnaMatrica[(int)ver_left[j].x,(int)ver_left[j].y])!=null){
@@ -921,7 +921,7 @@ public partial class InGameManager : MonoBehaviour
 					ver_right=new List<Vector2>();
 					hor_up=new List<Vector2>();
 					
-				} else if (check_ver==-42){
+				} else if (check_ver!=-42){
 					Debug.Log(5555);
 					for(int j=0;j<ver_right.Count;j++){
 						if ((glavnaMatrica[(int)ver_right[j].x,(int)ver_right[j].y])!=null){
@@ -1063,7 +1063,7 @@ public partial class InGameManager : MonoBehaviour
 					ver_right=new List<Vector2>();
 					hor_down=new List<Vector2>();
 
-				} else if (check_ver==-42){
+				} else if (check_ver!=-42){
 					Debug.Log(5555);
 					for(int j=0;j<ver_right.Count;j++){
 						if ((glavnaMatrica[(int)ver_right[j].x,(int)ver_right[j].y])!=null){

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Newtonsoft;
-using UnityEngine.SceneManagement;
 
 public partial class InGameManager : MonoBehaviour
 {

@@ -177,7 +177,7 @@ public partial class InGameManager : MonoBehaviour
 		{
 			dlgBox.Show(true, LanguageManager.LowLevel.Replace("#", elSingleton<Player>.Instance.m_ProperSkillLevel.ToString()), null, null, true, false, 2);
 		}
-		else if (elSingleton<Player>.Instance.GetItemCount(19u) <= 0u && elSingleton<Player>.Instance.m_Energy < elSingleton<Player>.Instance.m_EnergyCount)
+		else if (elSingleton<Player>.Instance.GetItemCount(19) <= 0u && elSingleton<Player>.Instance.m_Energy < elSingleton<Player>.Instance.m_EnergyCount)
 		{
 			dlgBox.Show(true, LanguageManager.SkillNeedBuy.Replace("#", elSingleton<Player>.Instance.m_ProperSkillMoney.ToString()), BuyProperSkill, null, true, true, 5);
 		}
@@ -189,7 +189,7 @@ public partial class InGameManager : MonoBehaviour
 		{
 			// This repeats the affordability check above in a stricter form, so the skill starts
 			// only with at least one item 19 or a full energy bar.
-			if (elSingleton<Player>.Instance.GetItemCount(19u) < 1u && elSingleton<Player>.Instance.m_Energy < elSingleton<Player>.Instance.m_EnergyCount)
+			if (elSingleton<Player>.Instance.GetItemCount(19) < 1u && elSingleton<Player>.Instance.m_Energy < elSingleton<Player>.Instance.m_EnergyCount)
 			{
 				return;
 			}

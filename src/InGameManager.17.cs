@@ -22,7 +22,7 @@ public partial class InGameManager : MonoBehaviour
 			{
 				this.firsClick = true;
 			}
-			if (this.potezDozvoljen && !InGameManager.endOfGame)
+			if (InGameManager.potezDozvoljen && !InGameManager.endOfGame)
 			{
 				// Idle hint timer. 0 arms it, and a mouse press sets it back to 0. After idleTime
 				// a hint is shown and idle becomes infinity so this branch cannot fire again. From
@@ -145,7 +145,7 @@ public partial class InGameManager : MonoBehaviour
 								this.clickedOn.SendMessage("MouseUpClick");
 								// Kill-one needs moves to be allowed and press and release on the
 								// same gem. While the tutorial runs, only the teach gem qualifies.
-								if (this.potezDozvoljen && this.m_PropToolsState == PropToolsEnum.KillOne && this.clickedOn == gameObject && (!this.tutorijalActive || (this.tutorijalActive && component.m_IsTeach)))
+								if (InGameManager.potezDozvoljen && this.m_PropToolsState == PropToolsEnum.KillOne && this.clickedOn == gameObject && (!this.tutorijalActive || (this.tutorijalActive && component.m_IsTeach)))
 								{
 									if (this.HaveTeachGem)
 									{
@@ -239,9 +239,9 @@ public partial class InGameManager : MonoBehaviour
 		// The board passes below only run while no piece is moving. The order is holes or bombs,
 		// then full chain search, then the small chain check on the two swapped objects, then the
 		// move check, then end of turn.
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count == 0 && this.proveriRupe)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && this.proveriRupe)
 		{
-			if (this.killBomb)
+			if (InGameManager.killBomb)
 			{
 				this.NadjiBombe();
 			}
@@ -250,29 +250,29 @@ public partial class InGameManager : MonoBehaviour
 				this.PopuniTablu2();
 			}
 		}
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count == 0 && this.proveriLance)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && this.proveriLance)
 		{
 			this.PronadjiLance();
 		}
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count == 0 && this.proveriLanceSmall)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && this.proveriLanceSmall)
 		{
 			this.PronadjiLanceSmall(this.objectToCheck1, this.objectToCheck2);
 		}
 		// This condition and the next one differ only in checkForMoves. The end-of-turn branch
 		// cannot run until the move check has cleared that flag.
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count == 0 && !this.proveriLanceSmall && !this.proveriRupe && !this.proveriLance && this.checkForMoves)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && !this.proveriLanceSmall && !this.proveriRupe && !this.proveriLance && this.checkForMoves)
 		{
 			this.checkForAvaiableMoves();
 		}
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count == 0 && !this.proveriLanceSmall && !this.proveriRupe && !this.proveriLance && !this.checkForMoves)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && !this.proveriLanceSmall && !this.proveriRupe && !this.proveriLance && !this.checkForMoves)
 		{
 			// Pending bombs are handled before the turn is judged. killBomb latches, so NadjiBombe
 			// is started once and not again on every frame.
 			if (this.aktivneBombe != 0)
 			{
-				if (!this.killBomb)
+				if (!InGameManager.killBomb)
 				{
-					this.killBomb = true;
+					InGameManager.killBomb = true;
 					this.NadjiBombe();
 				}
 			}
@@ -280,7 +280,7 @@ public partial class InGameManager : MonoBehaviour
 			{
 				if (!InGameManager.endOfGame)
 				{
-					if (!this.paused)
+					if (!InGameManager.paused)
 					{
 						// Win and lose conditions are tested in a fixed order and only the first
 						// match runs. If none match, play resumes.
@@ -296,7 +296,7 @@ public partial class InGameManager : MonoBehaviour
 						{
 							base.StartCoroutine(this.LoseClearSuper());
 						}
-						else if (this.movesSoFar == 0 && this.IsTurnMission() && this.potezDozvoljen && this.brojLopticaKojeSeKrecu.Count == 0 && !InGameManager.endOfGame && !this.tutorijalActive)
+						else if (InGameManager.movesSoFar == 0 && this.IsTurnMission() && InGameManager.potezDozvoljen && InGameManager.brojLopticaKojeSeKrecu.Count == 0 && !InGameManager.endOfGame && !this.tutorijalActive)
 						{
 							base.StartCoroutine(this.LoseClearSuper());
 						}
@@ -305,9 +305,9 @@ public partial class InGameManager : MonoBehaviour
 							// rocketEndMove latches, so the event and the delayed EndOfmoveRocket
 							// fire once per settled board. With a non-zero rocketRate, moves stay
 							// blocked and the search flags are cleared until that call.
-							if (this.EndOfMoveRocket != null && !this.rocketEndMove)
+							if (InGameManager.EndOfMoveRocket != null && !this.rocketEndMove)
 							{
-								this.EndOfMoveRocket(null, null);
+								InGameManager.EndOfMoveRocket(null, null);
 							}
 							if (!this.rocketEndMove)
 							{
@@ -317,16 +317,16 @@ public partial class InGameManager : MonoBehaviour
 									base.Invoke("EndOfmoveRocket", 0.3f);
 									this.checkForMoves = false;
 									this.proveriLance = false;
-									this.readyToFall = false;
+									InGameManager.readyToFall = false;
 								}
 								else
 								{
-									this.potezDozvoljen = true;
+									InGameManager.potezDozvoljen = true;
 								}
 							}
 							else
 							{
-								this.potezDozvoljen = true;
+								InGameManager.potezDozvoljen = true;
 							}
 						}
 						if (!InGameManager.endOfGame)
@@ -430,23 +430,23 @@ public partial class InGameManager : MonoBehaviour
 		// Stall detection counts frames on which the moving-piece count stays the same. At exactly
 		// 90 such frames CheckLopticeKojeSeKrecu runs once. It can only run again after the count
 		// changes and the counter restarts.
-		if (this.brojLopticaKojeSeKrecu != null && this.brojLopticaKojeSeKrecu.Count != 0)
+		if (InGameManager.brojLopticaKojeSeKrecu != null && InGameManager.brojLopticaKojeSeKrecu.Count != 0)
 		{
 			if (!this.shuffling)
 			{
 				if (this.previousLoptice == 0f)
 				{
-					this.previousLoptice = (float)this.brojLopticaKojeSeKrecu.Count;
+					this.previousLoptice = (float)InGameManager.brojLopticaKojeSeKrecu.Count;
 					this.reapeat = 0f;
 				}
-				if (this.previousLoptice == (float)this.brojLopticaKojeSeKrecu.Count)
+				if (this.previousLoptice == (float)InGameManager.brojLopticaKojeSeKrecu.Count)
 				{
 					this.reapeat += 1f;
 				}
 				else
 				{
 					this.reapeat = 0f;
-					this.previousLoptice = (float)this.brojLopticaKojeSeKrecu.Count;
+					this.previousLoptice = (float)InGameManager.brojLopticaKojeSeKrecu.Count;
 				}
 				if (this.reapeat == 90f)
 				{
@@ -456,13 +456,13 @@ public partial class InGameManager : MonoBehaviour
 		}
 		else
 		{
-			if (this.brojLopticaKojeSeKrecu == null)
+			if (InGameManager.brojLopticaKojeSeKrecu == null)
 			{
-				this.brojLopticaKojeSeKrecu = new List<GemScript>();
+				InGameManager.brojLopticaKojeSeKrecu = new List<GemScript>();
 			}
 			// When nothing is moving, both counters are set to 0. The next movement then starts a
 			// fresh stall count.
-			this.reapeat = (this.previousLoptice = (float)this.brojLopticaKojeSeKrecu.Count);
+			this.reapeat = (this.previousLoptice = (float)InGameManager.brojLopticaKojeSeKrecu.Count);
 		}
 		this.label_skillcount.text = LanguageManager.skillcount.Replace("#", elSingleton<Player>.Instance.m_Energy.ToString()).Replace("$", elSingleton<Player>.Instance.m_EnergyCount.ToString());
 	}
@@ -474,7 +474,7 @@ public partial class InGameManager : MonoBehaviour
 	public void DoButtonRestart()
 	{
 		// Restart is only taken once the end animation has finished or the game is paused.
-		if (!this.animiranjeDoKraja && !this.paused)
+		if (!this.animiranjeDoKraja && !InGameManager.paused)
 		{
 			return;
 		}
@@ -492,7 +492,7 @@ public partial class InGameManager : MonoBehaviour
 		{
 			this.soundFight2.audio.Play();
 		}
-		if (InGameManager.win)
+		if (this.win)
 		{
 			// Activity levels do not cost a life on restart.
 			if (!InGameManager.IsActivity)
@@ -512,9 +512,9 @@ public partial class InGameManager : MonoBehaviour
 				{
 					GameObject.Find("LifeManager").SendMessage("ReduceLife");
 				}
-				this.paused = false;
+				InGameManager.paused = false;
 				LevelSelectionScript.onPauseExit = false;
-				this.potezDozvoljen = true;
+				InGameManager.potezDozvoljen = true;
 				this.m_DlgStop.Show(false);
 				base.StartCoroutine("RestartBoard");
 			}
@@ -527,15 +527,15 @@ public partial class InGameManager : MonoBehaviour
 				{
 					GameObject.Find("LifeManager").SendMessage("ReduceLife");
 				}
-				this.paused = false;
+				InGameManager.paused = false;
 				LevelSelectionScript.onPauseExit = false;
-				this.potezDozvoljen = true;
+				InGameManager.potezDozvoljen = true;
 				this.m_DlgStop.Show(false);
 				base.StartCoroutine("RestartBoard");
 			}
 			if (SoundManager.musicOn)
 			{
-				GameObject.Find("musicGame" + this.whatMusic).audio.Play();
+				GameObject.Find("musicGame" + InGameManager.whatMusic).audio.Play();
 			}
 			base.Invoke("MoveMalog", 0.6f);
 		}
@@ -562,13 +562,13 @@ public partial class InGameManager : MonoBehaviour
 			GameObject.Find("soundClick").audio.Play();
 		}
 		InGameManager.startStars = -1;
-		this.paused = false;
-		this.potezDozvoljen = false;
-		this.NeedNextLevel = this.LoadLevel + 1;
+		InGameManager.paused = false;
+		InGameManager.potezDozvoljen = false;
+		InGameManager.NeedNextLevel = InGameManager.LoadLevel + 1;
 		// Caps the next level at LevelCount.
-		if (this.NeedNextLevel >= elSingleton<DataBaseManager>.Instance.LevelCount)
+		if (InGameManager.NeedNextLevel >= elSingleton<DataBaseManager>.Instance.LevelCount)
 		{
-			this.NeedNextLevel = elSingleton<DataBaseManager>.Instance.LevelCount;
+			InGameManager.NeedNextLevel = elSingleton<DataBaseManager>.Instance.LevelCount;
 		}
 		base.StartCoroutine("LoadingAnimacijaPojavljivanje", 1);
 	}
@@ -825,7 +825,7 @@ public partial class InGameManager : MonoBehaviour
 		script3.vecProverena = true;
 		// Adding the gem to the moving list holds back the Update passes until it is done.
 		// proveriRupe then triggers the refill.
-		this.brojLopticaKojeSeKrecu.Add(script3);
+		InGameManager.brojLopticaKojeSeKrecu.Add(script3);
 		this.proveriRupe = true;
 		yield return null;
 	}

@@ -946,6 +946,7 @@ public partial class InGameManager : MonoBehaviour
             throw new NotSupportedException();
         }
     }
+#if false
     private sealed partial class PomocnoAnimiranjeKrajaPobeda_c__Iterator19 : IDisposable, IEnumerator, IEnumerator<object>
     {
         internal int preostaliPotezi__0;
@@ -988,4 +989,5 @@ public partial class InGameManager : MonoBehaviour
             }
         }
     }
+#endif
 }

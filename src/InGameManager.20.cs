@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using next;
-using NotificationCenter;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -596,7 +596,7 @@ public partial class InGameManager : MonoBehaviour
             // ends either when the rocket total is reached or when every column has been tried. A
             // board with fewer eligible gems than requested therefore just gets fewer rockets.
             if (glavnaMatrica[ActivityRocketRandomPos[cc], 0] != null && !glavnaMatrica[ActivityRocketRandomPos[cc], 0].markedForDestroy
-                && glavnaMatrica[ActivityRocketRandomPos[cc], 0].tipLoptice.GemType == Gems.Plave)
+                && glavnaMatrica[ActivityRocketRandomPos[cc], 0].tipLoptice.GemType == GemTypeEnum.Normal)
                 glavnaMatrica[ActivityRocketRandomPos[cc], 0].SwitchToRocket();
             else i--;
             ActivityRocketRandomPos.RemoveAt(cc);

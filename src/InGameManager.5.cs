@@ -392,7 +392,7 @@ public partial class InGameManager : MonoBehaviour {
 			movesSoFar = 0;
 			this.rocketEndMove = true;
 			// Snow waves run from the end-of-move event rather than from this method.
-			this.EndOfMoveRocket += new EventHandler(this.FallSnowSlide);
+			InGameManager.EndOfMoveRocket += new EventHandler(this.FallSnowSlide);
 			char[] separator = new char[]{';'};
 			char[] dest = new char[]{','};
 			this.ActivitySnowNextReset = new List<int>();
@@ -552,7 +552,7 @@ public partial class InGameManager : MonoBehaviour {
 			
 			
 			this.rocketEndMove = true;
-			this.EndOfMoveRocket += new EventHandler(this.DoActivityRocketNext);
+			InGameManager.EndOfMoveRocket += new EventHandler(this.DoActivityRocketNext);
 			this.StartCoroutine(this.RocketEffIE());
 		}
 		

@@ -16,7 +16,7 @@ public partial class InGameManager : MonoBehaviour
 	{
 
 		this.EndOfSeccess = false;
-		this.NeedNextLevel = 0;
+		InGameManager.NeedNextLevel = 0;
 		LevelSelectionScript.m_NewTeach = -1;
 		this.NAllowGemDes = false;
 		this.BombEnd = false;
@@ -26,7 +26,7 @@ public partial class InGameManager : MonoBehaviour
 		elSingleton<Player>.Instance.ResetProperSkill();
 		// The preset skill is only granted on its own level while that level still has no star
 		// record (-1).
-		if ((int)elSingleton<Player>.Instance.m_ProperSkillLevel == this.LoadLevel && elSingleton<DataBaseManager>.Instance.GetLevelStars(this.LoadLevel) == -1)
+		if ((int)elSingleton<Player>.Instance.m_ProperSkillLevel == InGameManager.LoadLevel && elSingleton<DataBaseManager>.Instance.GetLevelStars(InGameManager.LoadLevel) == -1)
 		{
 			elSingleton<Player>.Instance.GiveProperSkill();
 		}
@@ -87,16 +87,16 @@ public partial class InGameManager : MonoBehaviour
 			}
 		}
 		string[] array2;
-		if (!elSingleton<DataBaseManager>.Instance.GetTableLevel(this.LoadLevel, out array2))
+		if (!elSingleton<DataBaseManager>.Instance.GetTableLevel(InGameManager.LoadLevel, out array2))
 		{
-			MonoBehaviour.print(string.Format("Tables/TableLevel{0}", this.LoadLevel) + "Not exits");
+			MonoBehaviour.print(string.Format("Tables/TableLevel{0}", InGameManager.LoadLevel) + "Not exits");
 			return;
 		}
 		string[] array3 = null;
 		int num2 = 1;
 		// Tutorial data is needed only when the tutorial flag is not yet stored in config. If that
 		// data is missing the level is not built.
-		if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity && !elSingleton<DataBaseManager>.Instance.GetTutorijalTableLevel(this.LoadLevel, out array3))
+		if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity && !elSingleton<DataBaseManager>.Instance.GetTutorijalTableLevel(InGameManager.LoadLevel, out array3))
 		{
 			MonoBehaviour.print("NoTeachData");
 			return;
@@ -106,7 +106,7 @@ public partial class InGameManager : MonoBehaviour
 		Array.Copy(elSingleton<Player>.Instance.m_UseItemCount, this.UseItemCount, elSingleton<Player>.Instance.m_UseItemCount.Length);
 		// Tutorial field 0 holds "type,count" pairs separated by ';'. Each pair adds that count to
 		// the matching selected item.
-		if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity && array3[0] != string.Empty)
+		if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity && array3[0] != string.Empty)
 		{
 			string[] array4 = array3[0].Split(new char[]
 			{
@@ -137,7 +137,7 @@ public partial class InGameManager : MonoBehaviour
 		int num3 = 0;
 		// Tutorial field 2 fixes the palette as a list of colour chars. The player's colour must
 		// be in it, so it replaces entry 0 unless it is already present.
-		if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity && array3[2] != string.Empty)
+		if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity && array3[2] != string.Empty)
 		{
 			string[] array6 = array3[2].Split(new char[]
 			{
@@ -189,7 +189,7 @@ public partial class InGameManager : MonoBehaviour
 			}
 		}
 		this.glavnaMatrica = new GemScript[this.brojKolona, this.brojVrsta];
-		this.pomereneLoptice = new Vector2[this.brojVrsta * this.brojKolona];
+		InGameManager.pomereneLoptice = new Vector2[this.brojVrsta * this.brojKolona];
 		this.ResetBack();
 		string text = string.Empty;
 		int num6 = 0;
@@ -199,7 +199,7 @@ public partial class InGameManager : MonoBehaviour
 		int num7 = this.brojVrsta - 1;
 		while (num7 >= 0)
 		{
-			if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity)
+			if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity)
 			{
 				// Tutorial board lines sit at offset 8 instead of 11. With 9 rows these are
 				// tutorial fields 11 down to 3.
@@ -218,14 +218,14 @@ public partial class InGameManager : MonoBehaviour
 					gemScript.polozajUmatrici = new Vector2((float)num8, (float)num6);
 					gemScript.targetPolozajUmatrici = new Vector2((float)num8, (float)num6);
 					gemScript.krecemSe = false;
-					gemScript.brzinaKretanja = this.brzinaPada;
+					gemScript.brzinaKretanja = InGameManager.brzinaPada;
 					gemScript.smerKretanja = new Vector2(0f, -1f);
 					gemScript.Path = null;
 					gemScript.transform.name = "Loptica(Clone)";
 					gemScript.ReSetPosAndScale(0f);
 					int num9 = 0;
 					int num10;
-					if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity)
+					if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity)
 					{
 						num10 = Gem.ConvertCharColorToNumber(text[num8]);
 						// Cells with the colour that was swapped out of the palette take the
@@ -271,7 +271,7 @@ public partial class InGameManager : MonoBehaviour
 					}
 					// Tutorial colours are already colour ids. Random ones are palette indexes and
 					// are mapped through brojassembly.
-					if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity)
+					if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity)
 					{
 						gemScript.OfarbajSe(num10, text2[num8].ToString());
 					}
@@ -425,17 +425,17 @@ public partial class InGameManager : MonoBehaviour
 		}
 
 		// startStars is set to 1 just above, so this block always runs.
-		this.startStars = 1;
-		if (this.startStars == 1)
+		InGameManager.startStars = 1;
+		if (InGameManager.startStars == 1)
 		{
 			if (this.tipNivoa == GameTypes.PointsTurns)
 			{
 				// In score levels the first star threshold is the score target.
 				this.levelScoreCap = this.StarsLimit[0];
 				this.scoreSoFar.color = new Color(0f, 1f, 1f);
-				this.movesSoFar = int.Parse(array2[num++]);
+				InGameManager.movesSoFar = int.Parse(array2[num++]);
 				this.obj_Collect.SetActive(false);
-				this.startMoves = this.movesSoFar;
+				InGameManager.startMoves = InGameManager.movesSoFar;
 				if (this.scoreCapSoFar != null)
 				{
 					this.scoreCapSoFar.renderer.enabled = true;
@@ -450,9 +450,9 @@ public partial class InGameManager : MonoBehaviour
 				this.LabelText.text = LanguageManager.jindu_shengyushijian;
 				this.levelScoreCap = this.StarsLimit[0];
 				this.scoreSoFar.color = new Color(0f, 1f, 1f);
-				this.secondsSoFar = int.Parse(array2[num++]);
+				InGameManager.secondsSoFar = int.Parse(array2[num++]);
 				this.obj_Collect.SetActive(false);
-				this.startSeconds = this.secondsSoFar;
+				InGameManager.startSeconds = InGameManager.secondsSoFar;
 				if (this.timeSoFar != null)
 				{
 					this.timeSoFar.renderer.enabled = true;
@@ -473,8 +473,8 @@ public partial class InGameManager : MonoBehaviour
 				// already there is kept.
 				this.bringDownNumberToSpawn += this.bringDownNumber;
 				this.startBringDown = this.bringDownNumber;
-				this.movesSoFar = int.Parse(array2[num++]);
-				this.startMoves = this.movesSoFar;
+				InGameManager.movesSoFar = int.Parse(array2[num++]);
+				InGameManager.startMoves = InGameManager.movesSoFar;
 				if (this.turnSoFar != null)
 				{
 					this.turnSoFar.renderer.enabled = true;
@@ -492,9 +492,9 @@ public partial class InGameManager : MonoBehaviour
 				this.scoreSoFar.color = new Color(0f, 0.45f, 1f);
 				this.bringDownNumber = int.Parse(array2[num++]);
 				this.bringDownNumberToSpawn += this.bringDownNumber;
-				this.secondsSoFar = int.Parse(array2[num++]);
+				InGameManager.secondsSoFar = int.Parse(array2[num++]);
 				this.startBringDown = this.bringDownNumber;
-				this.startSeconds = this.secondsSoFar;
+				InGameManager.startSeconds = InGameManager.secondsSoFar;
 				if (this.timeSoFar != null)
 				{
 					this.timeSoFar.renderer.enabled = true;
@@ -550,8 +550,8 @@ public partial class InGameManager : MonoBehaviour
 					}
 					while (flag2);
 				}
-				this.movesSoFar = int.Parse(array2[num++]);
-				this.startMoves = this.movesSoFar;
+				InGameManager.movesSoFar = int.Parse(array2[num++]);
+				InGameManager.startMoves = InGameManager.movesSoFar;
 				if (this.turnSoFar != null)
 				{
 					this.turnSoFar.renderer.enabled = true;
@@ -574,8 +574,8 @@ public partial class InGameManager : MonoBehaviour
 					this.collectCandy[num27].SetCollectType(CollectTypeEnum.Rocket);
 					this.collectCandy[num27].SetNum(int.Parse(array9[num27]), true);
 				}
-				this.movesSoFar = int.Parse(array2[num++]);
-				this.startMoves = this.movesSoFar;
+				InGameManager.movesSoFar = int.Parse(array2[num++]);
+				InGameManager.startMoves = InGameManager.movesSoFar;
 				if (this.turnSoFar != null)
 				{
 					this.turnSoFar.renderer.enabled = true;
@@ -599,8 +599,8 @@ public partial class InGameManager : MonoBehaviour
 				{
 					this.timeSoFar.renderer.enabled = true;
 				}
-				this.secondsSoFar = int.Parse(array2[num++]);
-				this.startSeconds = this.secondsSoFar;
+				InGameManager.secondsSoFar = int.Parse(array2[num++]);
+				InGameManager.startSeconds = InGameManager.secondsSoFar;
 			}
 			if (this.tipNivoa == GameTypes.CollectTime)
 			{
@@ -648,8 +648,8 @@ public partial class InGameManager : MonoBehaviour
 				{
 					this.timeSoFar.renderer.enabled = true;
 				}
-				this.secondsSoFar = int.Parse(array2[num++]);
-				this.startSeconds = this.secondsSoFar;
+				InGameManager.secondsSoFar = int.Parse(array2[num++]);
+				InGameManager.startSeconds = InGameManager.secondsSoFar;
 			}
 			if (this.tipNivoa == GameTypes.JellyTurns)
 			{
@@ -657,8 +657,8 @@ public partial class InGameManager : MonoBehaviour
 				this.obj_scoreText.transform.parent = this.sprite_objPoint02.transform;
 				this.obj_scoreText.transform.localPosition = new Vector3(0f, -19f, 0f);
 				this.scoreSoFar.color = new Color(0f, 0.45f, 1f);
-				this.movesSoFar = int.Parse(array2[num++]);
-				this.startMoves = this.movesSoFar;
+				InGameManager.movesSoFar = int.Parse(array2[num++]);
+				InGameManager.startMoves = InGameManager.movesSoFar;
 				if (this.turnSoFar != null)
 				{
 					this.turnSoFar.renderer.enabled = true;
@@ -671,8 +671,8 @@ public partial class InGameManager : MonoBehaviour
 				this.obj_scoreText.transform.parent = this.sprite_objPoint02.transform;
 				this.obj_scoreText.transform.localPosition = new Vector3(0f, -19f, 0f);
 				this.scoreSoFar.color = new Color(0f, 0.45f, 1f);
-				this.secondsSoFar = int.Parse(array2[num++]);
-				this.startSeconds = this.secondsSoFar;
+				InGameManager.secondsSoFar = int.Parse(array2[num++]);
+				InGameManager.startSeconds = InGameManager.secondsSoFar;
 				if (this.timeSoFar != null)
 				{
 					this.timeSoFar.renderer.enabled = true;
@@ -682,10 +682,10 @@ public partial class InGameManager : MonoBehaviour
 		// Shows seconds as mm:ss. For example, 125 becomes "02:05".
 		if (this.timeSoFar != null && this.timeSoFar.renderer.enabled)
 		{
-			this.startSeconds = this.secondsSoFar;
+			InGameManager.startSeconds = InGameManager.secondsSoFar;
 			StringBuilder stringBuilder2 = new StringBuilder();
-			int num54 = this.secondsSoFar / 60;
-			int num55 = this.secondsSoFar % 60;
+			int num54 = InGameManager.secondsSoFar / 60;
+			int num55 = InGameManager.secondsSoFar % 60;
 			if (num54 < 10)
 			{
 				stringBuilder2.Append("0").Append(num54);
@@ -709,8 +709,8 @@ public partial class InGameManager : MonoBehaviour
 		}
 		if (this.turnSoFar != null && this.turnSoFar.renderer.enabled)
 		{
-			this.startMoves = this.movesSoFar;
-			this.turnSoFar.text = this.movesSoFar.ToString();
+			InGameManager.startMoves = InGameManager.movesSoFar;
+			this.turnSoFar.text = InGameManager.movesSoFar.ToString();
 		}
 		if (this.scoreCapSoFar.renderer.enabled)
 		{
@@ -805,7 +805,7 @@ public partial class InGameManager : MonoBehaviour
 						gemScript.polozajUmatrici = new Vector2((float)num67, (float)num65);
 						gemScript.targetPolozajUmatrici = new Vector2((float)num67, (float)num65);
 						gemScript.krecemSe = false;
-						gemScript.brzinaKretanja = this.brzinaPada;
+						gemScript.brzinaKretanja = InGameManager.brzinaPada;
 						gemScript.smerKretanja = new Vector2(0f, -1f);
 						gemScript.Path = null;
 						UIWidget component = gemScript.sprtRenderer[0].transform.GetComponent<UIWidget>();
@@ -944,7 +944,7 @@ public partial class InGameManager : MonoBehaviour
 			};
 			// Activity levels keep three pass-prize fields as they are. Other levels split one
 			// field on '&'.
-			if (this.IsActivity)
+			if (InGameManager.IsActivity)
 			{
 				this.PassPrize = new string[3];
 				this.PassPrize[0] = array2[num++];
@@ -958,7 +958,7 @@ public partial class InGameManager : MonoBehaviour
 			this.LosePrize = array2[num++].Split(separator20);
 			this.dlgLose.SetItem(this.LosePrize);
 		}
-		if (!this.elGameConfig.Get("tutorijalNivo" + this.LoadLevel, ref num2) && this.IsTeachLevel() && !this.IsActivity)
+		if (!elGameConfig.Get("tutorijalNivo" + InGameManager.LoadLevel, ref num2) && this.IsTeachLevel() && !InGameManager.IsActivity)
 		{
 			// The last tutorial field holds up to three ';'-separated steps inside brackets.
 			string text7 = array3[array3.Length - 1];

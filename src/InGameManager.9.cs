@@ -13,10 +13,10 @@ public partial class InGameManager : MonoBehaviour {
 			return;
 		}
 		// animacija alternates between 0 and 1 on each refill.
-		this.animacija = (this.animacija + 1) % 2;
+		InGameManager.animacija = (InGameManager.animacija + 1) % 2;
 		GemScript.moveEnd = true;
 		this.proveriRupe = false;
-		this.brojPomerenihLoptica = 0;
+		InGameManager.brojPomerenihLoptica = 0;
 		int num = 0;
 		int num2 = 0;
 		int targetDirection = 1;
@@ -103,7 +103,7 @@ public partial class InGameManager : MonoBehaviour {
 							// the outer while loop find that cell empty again and fill it.
 							array[(int)vector.x, (int)vector.y] = false;
 							array3 = new Vector2[gemScript.Path.Length];
-							this.brojLopticaKojeSeKrecu.Remove(gemScript);
+							InGameManager.brojLopticaKojeSeKrecu.Remove(gemScript);
 							for (int m = 0; m < array3.Length; m++)
 							{
 								array3[m] = gemScript.Path[m];
@@ -153,7 +153,7 @@ public partial class InGameManager : MonoBehaviour {
 							// even when the parsed path is shorter or was merged.
 							gemScript.Path[gemScript.Path.Length - 1] = new Vector2((float)num, (float)l);
 							gemScript.krecemSe = true;
-							gemScript.brzinaKretanja = this.brzinaPada;
+							gemScript.brzinaKretanja = InGameManager.brzinaPada;
 							gemScript.smerKretanja = Vector2.zero;
 							// The starting direction is the sign, per axis, of the first waypoint
 							// minus the current cell. Each component is -1, 0 or 1, never a
@@ -181,8 +181,8 @@ public partial class InGameManager : MonoBehaviour {
 							{
 								':'
 							})[1])] = null;
-							this.pomereneLoptice[this.brojPomerenihLoptica] = new Vector2((float)num, (float)l);
-							this.brojLopticaKojeSeKrecu.Add(gemScript);
+							InGameManager.pomereneLoptice[InGameManager.brojPomerenihLoptica] = new Vector2((float)num, (float)l);
+							InGameManager.brojLopticaKojeSeKrecu.Add(gemScript);
 						}
 					}
 					if (!flag2 && flag3 && !text.Contains("DEADEND") && this.FallRevive())
@@ -230,7 +230,7 @@ public partial class InGameManager : MonoBehaviour {
 							})[1], System.Globalization.CultureInfo.InvariantCulture) + 1f);
 						}
 						component.Path[component.Path.Length - 1] = new Vector2((float)num, (float)l);
-						component.brzinaKretanja = this.brzinaPada;
+						component.brzinaKretanja = InGameManager.brzinaPada;
 						component.smerKretanja = Vector2.zero;
 						component.ReSetPosAndScale(0f);
 						if (component.Path[0].x > component.polozajUmatrici.x)
@@ -772,8 +772,8 @@ public partial class InGameManager : MonoBehaviour {
 							component.SetColor(this.brojassembly[this.TeachGemColorIdx++ % this.brojRazlBoja]);
 						}
 
-						this.pomereneLoptice[this.brojPomerenihLoptica] = new Vector2((float)num, (float)num5);
-						this.brojLopticaKojeSeKrecu.Add(component);
+						InGameManager.pomereneLoptice[InGameManager.brojPomerenihLoptica] = new Vector2((float)num, (float)num5);
+						InGameManager.brojLopticaKojeSeKrecu.Add(component);
 					}
 				}
 			}
@@ -816,7 +816,7 @@ public partial class InGameManager : MonoBehaviour {
 		}
 		// If another destruction round is pending, it runs first. The move, chain and fall checks
 		// below are then left unset.
-		if (this.destroyAgain)
+		if (InGameManager.destroyAgain)
 		{
 			base.StartCoroutine("UnistiPonovo");
 			return;
@@ -825,6 +825,6 @@ public partial class InGameManager : MonoBehaviour {
 		// for the next fall.
 		this.checkForMoves = true;
 		this.proveriLance = true;
-		this.readyToFall = true;
+		InGameManager.readyToFall = true;
 	}
 }

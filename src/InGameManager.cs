@@ -27,7 +27,7 @@ public partial class InGameManager : MonoBehaviour
         return false;
     }
 
-    public void AddPoints(Vector2 pozition, float points, Color c, bool playAudio, bool addToMultiple, bool KeepCombo = false)
+    public void AddPoints(Vector2 pozition, float points, Color c, bool playAudio = false, bool addToMultiple = false, bool KeepCombo = false)
     {
         if (SoundManager.soundOn && playAudio)
         {

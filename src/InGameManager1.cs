@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Assets.Script.Lib.Event;
-using Assets.Script.Service;
-using Assets.Plugins;
-using Assets.Script;
 using Time = UnityEngine.Time;
 
 

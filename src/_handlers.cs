@@ -274,6 +274,10 @@ public class elPacket_Login_Message : elGameMessage {
 			tmr.StartCoroutine("PustiPricu");
 		}
 	}
+
+	public override bool Update() {
+		return false;
+	}
 }
 
 /// <summary>

@@ -423,7 +423,7 @@ public class elPacket_ApplyVoucher_Message : elGameMessage
 			if(pkConnectSC.m_resout == 0){
 				// The element count is set to the server value, while the received item amount is
 				// added on top of the current count.
-				elSingleton<Player>.Instance.SetItemCount(pkConnectSC.m_elementType, pkConnectSC.m_elementNum, false);
+				elSingleton<Player>.Instance.SetItemCount(pkConnectSC.m_elementType, (int)pkConnectSC.m_elementNum, false);
 				elSingleton<Player>.Instance.AddItemCount(pkConnectSC.m_itemType, pkConnectSC.m_itemNum, false);
 				if (levelScript != null){
 					levelScript.dlgExchange.UpdateData();

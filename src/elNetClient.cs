@@ -355,6 +355,7 @@ public class elNetClient
        catch (Exception e)
        {
            m_connectState = ConnectState.csFailed;
+           return;
        }
 
        m_ClientSocket.ReceiveBufferSize = buffSize;

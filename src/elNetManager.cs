@@ -211,7 +211,7 @@ public class elNetManager : elSingleton<elNetManager>
     /// queued packet gets a login placed ahead of it. Sync packets follow the login unless isSync
     /// is set, and the caller's packet goes last, so login always reaches the server first.
     /// </summary>
-    public void Send(byte[] packet_data, bool disposable, bool bShowBox = false, bool isLogin = false, bool isSync = false)
+    public void Send(byte[] packet_data, bool disposable = false, bool bShowBox = false, bool isLogin = false, bool isSync = false)
     {
         if (bShowBox)
         {
@@ -500,6 +500,8 @@ public class elNetManager : elSingleton<elNetManager>
             if (Time.time - this._fConnectTime >= 10f)
             {
                 this._NetClient.Disconnect(8, false, string.Empty);
+                if (this._NetClient.m_connectState == elNetClient.ConnectState.csConnecting)
+                    this._NetClient.m_connectState = elNetClient.ConnectState.csFailed;
             }
         }
         else

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EBag.Serialize;
 
 namespace FenvoBex
 {

@@ -12,6 +12,7 @@ namespace FenvoBex
 		public byte m_type;
 		public byte m_itemId;
 		public uint m_itemNum;
+		public static class OPTYPE { public const byte ITEM_INFO = 0, ITEM_PURCHASE = 1, ITEM_EXCHANGE = 2; }
 		 public Packet_Item_Store_CS()
 		 {
 		 	base.m_type = (ushort)PacketId.Item_Store_C2S;
@@ -48,6 +49,7 @@ namespace FenvoBex
 	 public class Packet_Item_Store_SC : PacketBase
 	 {
 	 	public const int MAX_ITEM_STORE_NUM = 20;
+	 	public static class OPTYPE { public const byte ITEM_INFO = 0, ITEM_PURCHASE = 1, ITEM_EXCHANGE = 2; }
 	 	
 	 	public ulong m_guid;
 		public byte m_optype;

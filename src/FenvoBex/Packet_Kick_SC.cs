@@ -9,6 +9,7 @@ namespace FenvoBex
 	 	/// action.
 	 	/// </summary>
 	 	public uint m_errorCode;
+	 	public enum eERROR_CODE { NONE }
 		 public Packet_Kick_SC()
 		 {
 		 	m_type = (ushort)PacketId.Kick_S2C;

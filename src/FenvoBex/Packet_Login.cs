@@ -52,6 +52,8 @@ namespace FenvoBex
 	
 	public class Packet_Hello_SC : PacketBase
 	{
+		public enum RESULT { SUCCESS = 0x4001, INVALID_MEDIACODE, INTERNAL_FAILURE, BLOCKED_IP, BLOCKED_ID, INVALID_VERSION }
+		
 		public uint m_port;
 		public int m_result;
 		public ulong m_guid;

@@ -1,0 +1,77 @@
+// The scenes that the engine would load, built from code: the persistent "DataPrefeb" with
+// GameManager and its inspector values (fitting the data shipped in src/Resources), "UI Root",
+// "Root" with the scene's script, and the button hookups that the scene holds (UIButtonMessage)
+// where the first commit's handlers have none in code. Every other object that the code looks up
+// by name is made blank by the engine stand-in when it is first asked for.
+using System.Linq;
+using UnityEngine;
+
+static class Scenes
+{
+    public static void Build(string scene)
+    {
+        if (!Engine.AllObjects().Any(g => g.name == "DataPrefeb")) Data();
+        new GameObject("UI Root").transform.Find("Camera");
+        var root = new GameObject("Root");
+        root.SetActive(false);
+        switch (scene)
+        {
+            case "dlgBegin":
+                Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
+                Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
+                root.AddComponent<StartScreenScript>();
+                break;
+            case "Mapscena":
+                if (!Engine.AllObjects().Any(g => g.name == "LifeManager")) new GameObject("LifeManager").AddComponent<LifeManager>();
+                for (int i = 1; i <= 6; i++) Button("nivo0" + i, root, "OnClickLevel");
+                Button("event01", root, "OnClickLevel");
+                Button("everyday1", root, "OnClickLevel");
+                Button("everyday2", root, "OnClickLevel");
+                root.AddComponent<LevelSelectionScript>();
+                break;
+            case "GameScene":
+                var game = root.AddComponent<InGameManager>();
+                game.TempItemToolsCount = 3;
+                game.CollectCandyCount = 3;
+                break;
+        }
+        root.SetActive(true);
+    }
+
+    static void Button(string path, GameObject target, string method)
+    {
+        var m = GameObject.Find(path).AddComponent<UIButtonMessage>();
+        m.target = target;
+        m.functionName = method;
+    }
+
+    static void Data()
+    {
+        var go = new GameObject("DataPrefeb");
+        Object.DontDestroyOnLoad(go);
+        go.SetActive(false);
+        GameManager gm = go.AddComponent<GameManager>();
+        gm.D_LevelCount = 6;
+        gm.D_WorldCount = new[] { 6 };
+        gm.D_TutorijalCount = 6;
+        gm.D_ActivityTeachCount = 0;
+        gm.D_ActivityCount = new[] { 1 };
+        gm.D_ActivityWorldCount = new[] { 1 };
+        gm.D_EveryDayCount = new[] { 3, 3 };
+        gm.D_ItemUseLock = new int[32];
+        gm.D_TiliMoney = new[] { 5, 10, 20 };
+        gm.D_HeadName = new[] { "aries", "libra", "leo", "sagittarius", "gemini", "aquarius", "scorpio", "virgo", "taurus", "cancer", "capricorn", "pisces" }.Select(s => "head_" + s).ToArray();
+        gm.D_StartsPrise = new[] { 6, 12, 18 };
+        gm.D_StartsPriseItem = new[] { 9, 10, 19 };
+        gm.D_StartsPriseCount = new[] { 200, 5, 1 };
+        gm.P_PropItemName = Enumerable.Range(0, 32).Select(i => "item" + i.ToString("00")).ToArray();
+        gm.P_SelectItemMaxCount = 5;
+        gm.P_EnergyCount = 10;
+        gm.P_ProperSkillLevel = 0;
+        gm.P_ProperSkillMoney = 10;
+        gm.P_DestinyCount = 3;
+        gm.P_continueGem = 5;
+        gm.P_UseItemCount = Enumerable.Repeat(3, 32).ToArray();
+        go.SetActive(true);
+    }
+}

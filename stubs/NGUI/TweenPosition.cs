@@ -1,0 +1,14 @@
+// Stand-in for the NGUI interface kit: TweenPosition, a tween of the local position from `from`
+// to `to`.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor)
+	{
+		transform.localPosition = from * (1f - factor) + to * factor;
+	}
+}
