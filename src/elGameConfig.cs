@@ -43,7 +43,6 @@ public static class elGameConfig
 	public static void Set(string key, int value)
 	{
 		PlayerPrefs.SetInt(key, value);
-		PlayerPrefs.Save();
 	}
 
 	public static void Set(string key, uint value)
@@ -59,12 +58,10 @@ public static class elGameConfig
 	public static void Set(string key, string value)
 	{
 		PlayerPrefs.SetString(key, value);
-		PlayerPrefs.Save();
 	}
 
 	public static void Delete(string key)
 	{
 		PlayerPrefs.DeleteKey(key);
-		PlayerPrefs.Save();
 	}
 }

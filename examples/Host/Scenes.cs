@@ -23,10 +23,10 @@ static class Scenes
                 break;
             case "Mapscena":
                 if (!Engine.AllObjects().Any(g => g.name == "LifeManager")) new GameObject("LifeManager").AddComponent<LifeManager>();
-                for (int i = 1; i <= 6; i++) Button("nivo0" + i, root, "OnClickLevel");
-                Button("event01", root, "OnClickLevel");
-                Button("everyday1", root, "OnClickLevel");
-                Button("everyday2", root, "OnClickLevel");
+                for (int i = 1; i <= 6; i++) Button("dlgGuanKaEnter/panel/Down01/Levels/nivo0" + i, root, "OnClickLevel");
+                Button("dlgGuanKaEnter/ActiviPanel/Down01/Levels/event01", root, "OnClickLevel");
+                Button("eventList/everyday1", root, "OnClickLevel");
+                Button("eventList/everyday2", root, "OnClickLevel");
                 root.AddComponent<LevelSelectionScript>();
                 break;
             case "GameScene":

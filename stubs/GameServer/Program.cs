@@ -52,13 +52,13 @@ class Program
 	static readonly Dictionary<byte, uint> Prices = new Dictionary<byte, uint>
 	{
 		{ 1, 10 }, { 2, 12 }, { 3, 15 }, { 4, 10 }, { 5, 12 }, { 6, 15 }, { 7, 20 }, { 8, 20 }, { 18, 25 },
-		{ 11, 5 }, { 17, 12 }, { 19, 10 },
+		{ 11, 5 }, { 17, 10 }, { 19, 10 },
 	};
 	static readonly byte[] ShopList = { 1, 2, 3, 4, 5, 6, 7, 8, 18 };
 	// Star prizes: stars -> (item, count).
 	static readonly Dictionary<uint, (byte item, ushort num)> StarTiers = new Dictionary<uint, (byte, ushort)>
 	{
-		{ 10, (10, 10) }, { 20, (1, 3) }, { 30, (11, 5) }, { 50, (10, 30) },
+		{ 6, (9, 200) }, { 12, (10, 5) }, { 18, (19, 1) },
 	};
 	// Gem products: id -> (price text, gems).
 	static readonly (string price, uint gems)[] Products = { ("6", 60), ("30", 300), ("68", 680), ("128", 1280), ("328", 3280) };
@@ -335,7 +335,7 @@ class Program
 				return Reply(PacketType.ePacketLoginRewardSC, w =>
 				{
 					w.Write(p.Guid); w.Write(msg); w.Write((byte)today.Month); w.Write((byte)days);
-					for (int d = 1; d <= days; d++) WriteReward(w, (byte)d, DayReward(d));
+					for (int d = 1; d <= days; d++) WriteReward(w, (byte)(d - 1), DayReward(d));   // zero-based day index
 				});
 			// msg 1 claims today's reward, once a day: the reply carries the days claimed
 			// before today and today's items, which the server adds too.
@@ -351,7 +351,7 @@ class Program
 			return Reply(PacketType.ePacketLoginRewardSC, w =>
 			{
 				w.Write(p.Guid); w.Write(msg); w.Write((byte)(claimed ? 1 : 0));
-				if (!claimed) { w.Write(before); WriteReward(w, (byte)(before + 1), reward); }
+				if (!claimed) { w.Write(before); WriteReward(w, before, reward); }
 			});
 		}
 		case (ushort)PacketId.MailList_C2S:

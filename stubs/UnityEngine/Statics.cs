@@ -30,7 +30,7 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
         /// <summary>Loads at the end of the frame: what is not DontDestroyOnLoad goes, the host builds the scene.</summary>
-        public static void LoadLevel(string name) { Engine.pendingLevel = name; }
+        public static void LoadLevel(string name) { Debug.Log("Application.LoadLevel " + name); Engine.pendingLevel = name; }
         public static void LoadLevel(int index) { LoadLevel(Engine.Levels[index]); }
         public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+namespace Game.Tests
+{
+    /// <summary>Starts the game the README's way (the host program), feeds it typed lines and returns what it printed.</summary>
+    public sealed class HostRun : IDisposable
+    {
+        public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+        public string Log { get; private set; }
+
+        public string Run(string script)
+        {
+            var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            };
+            psi.Environment["GAME_PREFS_DIR"] = Prefs;
+            psi.Environment["GAME_SERVER_PORT"] = "1";
+            foreach (var kv in Env) psi.Environment[kv.Key] = kv.Value;
+            using (Process p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                p.StandardInput.Write(script.Replace(";", "\n") + "\nquit\n");
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(120000)) { p.Kill(); throw new TimeoutException(output); }
+                Log = err.Result;
+                return output;
+            }
+        }
+
+        /// <summary>The lines that the last `screen` in the output printed.</summary>
+        public static string LastScreen(string output)
+        {
+            int i = output.LastIndexOf("> screen\n", StringComparison.Ordinal);
+            string rest = output.Substring(i + 9);
+            int j = rest.IndexOf("> ", StringComparison.Ordinal);
+            return j < 0 ? rest : rest.Substring(0, j);
+        }
+
+        public void Dispose() { if (Directory.Exists(Prefs)) Directory.Delete(Prefs, true); }
+    }
+}
