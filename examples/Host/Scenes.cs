@@ -6,7 +6,7 @@
 using System.Linq;
 using UnityEngine;
 
-static class Scenes
+static partial class Scenes
 {
     public static void Build(string scene)
     {
@@ -16,26 +16,18 @@ static class Scenes
         root.SetActive(false);
         switch (scene)
         {
-            case "dlgBegin":
-                Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
-                Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
-                root.AddComponent<StartScreenScript>();
-                break;
-            case "Mapscena":
-                if (!Engine.AllObjects().Any(g => g.name == "LifeManager")) new GameObject("LifeManager").AddComponent<LifeManager>();
-                for (int i = 1; i <= 6; i++) Button("dlgGuanKaEnter/panel/Down01/Levels/nivo0" + i, root, "OnClickLevel");
-                Button("dlgGuanKaEnter/ActiviPanel/Down01/Levels/event01", root, "OnClickLevel");
-                Button("eventList/everyday1", root, "OnClickLevel");
-                Button("eventList/everyday2", root, "OnClickLevel");
-                root.AddComponent<LevelSelectionScript>();
-                break;
-            case "GameScene":
-                var game = root.AddComponent<InGameManager>();
-                game.TempItemToolsCount = 3;
-                game.CollectCandyCount = 3;
-                break;
+            case "dlgBegin": Begin(root); break;
+            case "Mapscena": Map(root); break;
+            case "GameScene": Game(root); break;
         }
         root.SetActive(true);
+    }
+
+    static void Begin(GameObject root)
+    {
+        Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
+        Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
+        root.AddComponent<StartScreenScript>();
     }
 
     static void Button(string path, GameObject target, string method)
