@@ -486,15 +486,14 @@ public class LanguageManager : elSingleton<LanguageManager> {
 	
 	
 	/// <summary>
-	/// Uses the saved "choosenLanguage" setting when elGameConfig finds it and falls back to
-	/// Chinese otherwise, then reloads all texts. The key spelling must match the one used when
-	/// saving.
+	/// Uses the saved "choosenLanguage" setting when elGameConfig finds it; otherwise saves and
+	/// uses Chinese. Then reloads all texts.
 	/// </summary>
 	public void Init () {
 		if(elGameConfig.Get("choosenLanguage", ref chosenLanguage)) {
 		}
 		else
-			chosenLanguage = "_zh";
+			elGameConfig.Set("choosenLanguage", chosenLanguage = "_zh");
 		RefreshTexts();
 	}
 	
