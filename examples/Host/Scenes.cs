@@ -3,6 +3,7 @@
 // "Root" with the scene's script, and the button hookups that the scene holds (UIButtonMessage)
 // where the first commit's handlers have none in code. Every other object that the code looks up
 // by name is made blank by the engine stand-in when it is first asked for.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -17,9 +18,11 @@ static partial class Scenes
         switch (scene)
         {
             case "dlgBegin": Begin(root); break;
-            case "Mapscena": Map(root); break;
+            case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); break;
             case "GameScene": Game(root); break;
         }
+        foreach (GameObject d in dialogs) d.SetActive(true);
+        dialogs.Clear();
         root.SetActive(true);
     }
 
@@ -28,6 +31,18 @@ static partial class Scenes
         Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
         Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
         root.AddComponent<StartScreenScript>();
+    }
+
+    static readonly List<GameObject> dialogs = new List<GameObject>();
+
+    /// <summary>A dialog whose inspector values are set before its Awake runs.</summary>
+    static T Dialog<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        T dialog = go.AddComponent<T>();
+        dialogs.Add(go);
+        return dialog;
     }
 
     static void Button(string path, GameObject target, string method)
