@@ -37,11 +37,9 @@ public class DlgAbout : MonoBehaviour {
         {
             if (IsShow())
             {
-                // Only the closing animations start here; the object stays active, so IsShow still
-                // returns true.
                 this.transform.Find("Panel").animation.Play("tanchuang_guanbi");
                 this.transform.Find("PanelBack").animation.Play("tanchuang_backguan");
-                
+                this.gameObject.SetActive(false);
             }
         }
     }

@@ -173,11 +173,11 @@ public class DlgExchange : MonoBehaviour
         }
         else
         {
-            // Closing only plays the close animations; this method never deactivates the object.
             if (IsShow())
             {
                 transform.Find("Panel").animation.Play("chuangkou_xiaoshi");
                 transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+                gameObject.SetActive(false);
             }
         }
     }

@@ -159,12 +159,11 @@ public class DlgMail : MonoBehaviour {
 		}
 		else
 		{
-			// Closing only plays the closing animations and never deactivates the object here, so
-			// IsShow stays true until something else deactivates it.
 			if(IsShow())
 			{
 				transform.Find("Panel").animation.Play("chuangkou_xiaoshi");
 				transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+				gameObject.SetActive(false);
 			}
 		}
 	}

@@ -272,6 +272,7 @@ public class DlgShop : MonoBehaviour
             m_type = 0;
             transform.Find("Panel").animation.Play("chuangkou_xiaoshi");
             transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+            gameObject.SetActive(false);
         }
     }
     public bool IsShow()
@@ -509,6 +510,8 @@ public class DlgShop : MonoBehaviour
 
     private void OnPurchaseFail(string id)
     {
+        DlgBox box = Application.loadedLevelName == "GameScene" ? GameObject.Find("Root").GetComponent<InGameManager>().dlgBox : GameObject.Find("Root").GetComponent<LevelSelectionScript>().dlgBox;
+        box.Show(true, LanguageManager.BuyFail, null, null, false, false, 2);
     }
 
     private void OnPurchaseSuccess(string id)

@@ -148,6 +148,7 @@ public class DlgStar : MonoBehaviour
         {
             Panel.animation.Play("tanchuang_guanbi");
             PanelBack.animation.Play("tanchuang_backguan");
+            gameObject.SetActive(false);
         }
     }
 

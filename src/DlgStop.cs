@@ -34,6 +34,7 @@ public class DlgStop : MonoBehaviour //游戏暂停
         {
             transform.Find("Panel").animation.Play("chuangkounvhai_xiaoshi");
             transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+            gameObject.SetActive(false);
         }
     }
 

@@ -125,10 +125,9 @@ public class DlgTiliGoumai : MonoBehaviour
 		}
 		else if (this.IsShow())
 		{
-			// Only starts the closing animations. This method does not deactivate the object, so
-			// IsShow stays true until something else does.
 			base.transform.Find("Panel").animation.Play("tanchuang_guanbi");
 			base.transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+			base.gameObject.SetActive(false);
 		}
 	}
 

@@ -207,6 +207,7 @@ public class DlgTopList : MonoBehaviour
 			this.m_Grave.ClearCell();
 			base.transform.Find("Panel").animation.Play("chuangkou_xiaoshi");
 			base.transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+			base.gameObject.SetActive(false);
 		}
 	}
 

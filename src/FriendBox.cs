@@ -75,13 +75,14 @@ public class FriendBox : MonoBehaviour
 		this.m_ButtonAdd.SetActive(false);
 		this.m_ButtonDel.SetActive(false);
 		this.m_ButtonTili.SetActive(false);
-		// State 0 shows send-stamina only while no "FriendTili" + guid key is stored (e.g.
-		// "FriendTili12345"). State 1 shows add and state 2 delete; any other state shows no
-		// button.
+		// State 0 shows send-stamina only while the guid is not in today's "DayGiveFriendTili"
+		// list (e.g. ";12345;"), which Player.ClearDay deletes each new day. State 1 shows add and
+		// state 2 delete; any other state shows no button.
 		if (friendState == 0)
 		{
-			int num = 1;
-			if (!elGameConfig.Get("FriendTili" + this.D_guid, ref num))
+			string num = string.Empty;
+			elGameConfig.Get("DayGiveFriendTili", ref num);
+			if (!num.Contains(";" + this.D_guid + ";"))
 			{
 				this.m_ButtonTili.SetActive(true);
 			}
@@ -141,11 +142,13 @@ public class FriendBox : MonoBehaviour
 		{
 			return;
 		}
-		// The button is hidden and the key stored before sending, so the button stays off for this
-		// friend on later SetInfo calls. Item 11 is also what DlgTiliGoumai buys with its first
-		// and third buttons.
+		// The button is hidden and the guid added to today's list before sending, so the button
+		// stays off for this friend on later SetInfo calls until the day changes. Item 11 is also
+		// what DlgTiliGoumai buys with its first and third buttons.
 		this.m_ButtonTili.SetActive(false);
-		elGameConfig.Set("FriendTili" + this.D_guid, 1);
+		string given = string.Empty;
+		elGameConfig.Get("DayGiveFriendTili", ref given);
+		elGameConfig.Set("DayGiveFriendTili", given + ";" + this.D_guid + ";");
 		elSingleton<elNetManager>.Instance.m_PacketHandler_Game.Packet_FriendGiveSend(this.D_guid, 11, 1u);
 	}
 

@@ -18,7 +18,7 @@ static partial class Scenes
         switch (scene)
         {
             case "dlgBegin": Begin(root); break;
-            case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); break;
+            case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); MailButtons(); break;
             case "GameScene": Game(root); break;
         }
         foreach (GameObject d in dialogs) d.SetActive(true);
@@ -31,6 +31,14 @@ static partial class Scenes
         Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
         Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
         root.AddComponent<StartScreenScript>();
+    }
+
+    /// <summary>The mail dialog's delete buttons, hooked in the inspector: one in each row, one for all.</summary>
+    static void MailButtons()
+    {
+        GameObject mail = GameObject.Find("dlgMail");
+        for (int i = 1; i <= mail.GetComponent<DlgMail>().UICount; i++) Button("dlgMail/Panel/GameObject/List/Grid/box" + i.ToString("00") + "/Button-shanchu", mail, "DoDelete");
+        Button("dlgMail/Panel/GameObject/Button-ShanChu", mail, "DeleteAll");
     }
 
     static readonly List<GameObject> dialogs = new List<GameObject>();
@@ -79,6 +87,10 @@ static partial class Scenes
         gm.P_DestinyCount = 3;
         gm.P_continueGem = 5;
         gm.P_UseItemCount = Enumerable.Repeat(3, 32).ToArray();
+        // The sources that SoundManager.Init holds from the first scene on, whose volume its switches
+        // set (every scene's script looks them up): kept with the prefab; the music ones loop.
+        foreach (string s in new[] { "musicBegin", "musicMapa", "soundHover", "soundHover2", "soundLoadingOdlazi" })
+            go.transform.Find(s).gameObject.AddComponent<AudioSource>().loop = s != "soundLoadingOdlazi";
         go.SetActive(true);
     }
 }

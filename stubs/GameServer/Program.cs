@@ -208,12 +208,16 @@ class Program
 			PlayerState p = Players.Values.FirstOrDefault(q => !q.Npc && q.Account == account && account != elPlatformConfig.DEF_USER_NAME);
 			bool first = p == null;
 			session = p = p ?? NewPlayer(account);
+			// The item list restores the items the client takes from it (ids 0-24, ElItemType):
+			// those held, but gems and stamina (10, 11, 17), which have their own fields.
+			var items = Enumerable.Range(0, 25).Where(i => p.Items[i] > 0 && i != 10 && i != 11 && i != 17).ToList();
 			return Reply(PacketType.ePacketLoginSC, w =>
 			{
 				w.Write(0x4001); w.Write(p.Guid); w.Write((byte)(first ? 1 : 0)); w.Write(p.Constella);
 				WriteStr(w, p.Account); WriteStr(w, p.Name);
 				w.Write(p.Items[10]); w.Write(p.Items[9]); w.Write((byte)Math.Min(p.Items[11], 255u)); w.Write((byte)0);
-				w.Write(p.RewardDays); w.Write((byte)0);
+				w.Write(p.RewardDays); w.Write((byte)items.Count);
+				foreach (int i in items) { w.Write((uint)i); w.Write((byte)i); w.Write((ushort)Math.Min(p.Items[i], 65535u)); w.Write(0u); w.Write(0u); }
 			});
 		}
 		case (ushort)PacketId.Hello_C2S:

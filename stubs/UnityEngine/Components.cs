@@ -63,7 +63,8 @@ namespace UnityEngine
         public void SetFloat(string name, float v) { }
     }
 
-    /// <summary>Plays nothing; what was played is recorded in <see cref="Played"/>.</summary>
+    /// <summary>Plays nothing; what was played audibly (volume above 0, not muted) is recorded in
+    /// <see cref="Played"/>, a looping source marked " (loop)".</summary>
     public class AudioSource : Behaviour
     {
         public static readonly List<string> Played = new List<string>();
@@ -72,9 +73,9 @@ namespace UnityEngine
         public bool loop, mute, playOnAwake = true;
         bool playing;
         public bool isPlaying { get { return playing && (loop || clip == null || clip.length > 0); } }
-        public void Play() { playing = true; Played.Add(clip != null ? clip.name : name); }
+        public void Play() { playing = true; if (volume > 0 && !mute) Played.Add((clip != null ? clip.name : name) + (loop ? " (loop)" : "")); }
         public void Play(ulong delay) { Play(); }
-        public void PlayOneShot(AudioClip c) { Played.Add(c != null ? c.name : name); }
+        public void PlayOneShot(AudioClip c) { if (volume > 0 && !mute) Played.Add(c != null ? c.name : name); }
         public void PlayOneShot(AudioClip c, float v) { PlayOneShot(c); }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }

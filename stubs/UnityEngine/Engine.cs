@@ -22,6 +22,7 @@ namespace UnityEngine
         public static string[] Levels = { "dlgBegin", "Mapscena", "GameScene" };
         public static bool QuitRequested;
         public static int frameCount;
+        static double clock;   // Time.time in double, so that coroutine waits keep to the frames as the game time grows
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>A prefab: an object outside the scene that Instantiate copies.</summary>
@@ -216,7 +217,7 @@ namespace UnityEngine
         {
             if (co.waitFor is Coroutine w) return w.done;
             if (co.waitFor is WWW www) return www.isDone;
-            return !co.endOfFrame && Time.time >= co.resumeAt - 1e-5f;
+            return !co.endOfFrame && clock >= co.resumeAt - 1e-5;
         }
         static void Step(Coroutine co)
         {
@@ -231,10 +232,10 @@ namespace UnityEngine
                 if (!more) { co.stack.Pop(); if (co.stack.Count == 0) co.done = true; continue; }
                 object cur = top.Current;
                 if (cur is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (cur is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
+                if (cur is WaitForSeconds ws) co.resumeAt = clock + ws.seconds;
                 else if (cur is WaitForEndOfFrame) co.endOfFrame = true;
                 else if (cur is Coroutine || cur is WWW) co.waitFor = cur;
-                else co.resumeAt = Time.time + 1e-4f;
+                else co.resumeAt = clock + 1e-4;
                 break;
             }
         }
@@ -250,7 +251,8 @@ namespace UnityEngine
         public static void Tick(float dt)
         {
             Time.deltaTime = dt;
-            Time.time += dt;
+            clock += dt;
+            Time.time = (float)clock;
             frameCount++;
             MonoBehaviour[] live = Behaviours().ToArray();
             foreach (MonoBehaviour mb in live)
@@ -334,7 +336,7 @@ namespace UnityEngine
         public static void Reset()
         {
             roots.Clear(); toDestroy.Clear(); pendingLevel = null; QuitRequested = false;
-            Time.time = 0; frameCount = 0; Application.loadedLevelName = "";
+            Time.time = 0; clock = 0; frameCount = 0; Application.loadedLevelName = "";
             Resources.cache.Clear();
         }
     }

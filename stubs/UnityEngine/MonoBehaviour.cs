@@ -17,7 +17,7 @@ namespace UnityEngine
         internal string method;
         internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal float resumeAt;
+        internal double resumeAt;
         internal object waitFor;
         internal bool endOfFrame, done;
     }
