@@ -79,7 +79,7 @@ namespace Game.Tests
                     "click ButtonStar;click dlgStar/Panel/Button-close;click ButtonMail;click dlgMail/Panel/Button-close;click Buttonluck;wait 1;screen;click dlgLuck/Panel/Button-close;" +
                     "click nivo01;wait 1;click Button-shuoming2;wait 1;screen;click dlgHelptips/Panel/Button-close;wait 1;screen");
                 string[] screens = output.Split("> screen\n");
-                Assert.Contains("ActiviPanel/Down01/Levels/event01 (0, 0): 11_weikaiqi", screens[1]);
+                Assert.Contains("ActiviPanel/Down01/di/group/event01 (0, 0): 11_weikaiqi", screens[1]);
                 Assert.Contains("ButtonBack/Background (0, 0): hud_fanhang", screens[1]);
                 Assert.DoesNotContain("nivo01", screens[1]);
                 Assert.Contains("spriteinfo/guanqiamubiao (0, 30): Clear every candy from the board", screens[2]);
