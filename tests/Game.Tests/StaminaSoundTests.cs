@@ -23,6 +23,7 @@ namespace Game.Tests
                 string before = Screen(output, 0), after = Screen(output, 1);
                 Assert.Contains("LifeManager/lifes (0, 0): 4", after);
                 Assert.Equal(10, Timer(before) - Timer(after));
+                Assert.Contains("DCLevels.begin 1,1", host.Log);   // the analytics stand-in's record of the level
 
                 string again = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
                 Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 4", again);
