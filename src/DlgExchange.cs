@@ -78,16 +78,6 @@ public class DlgExchange : MonoBehaviour
     {
         FenvoBex.Packet_Item_Store_SC rec = new FenvoBex.Packet_Item_Store_SC();
         rec.ByteToPacket(pData);
-        // Size counts only offers with m_IsShow equal to 2, and it also decides how many slots get
-        // filled below.
-        int Size = rec.m_dataNum;
-        for (int i = 0; i < rec.m_dataNum; i++)
-        {
-            if (rec.m_itemStore[i].m_IsShow != 2)
-            {
-                Size--;
-            }
-        }
         // Offers are placed by expend type, not by arrival order: type 20 goes to index 0 and type
         // 31 to index 11. Other types are dropped, and a later offer of the same type replaces an
         // earlier one.
@@ -110,11 +100,11 @@ public class DlgExchange : MonoBehaviour
             m_ChangeObj[i].Show(false);
         }
 
-        // Slots 0 to Size-1 are shown with whatever sits at those indexes, so this relies on the
-        // shown offers using the lowest expend types in sequence.
-        for (int i = 0; i < Size; i++)
+        // A slot whose expend type the list has no offer for stays empty (null) and hidden.
+        for (int i = 0; i < ChangeObjCount && i < m_itemStore.Length; i++)
         {
-            m_ChangeObj[i].SetData(m_itemStore[i]);
+            if (m_itemStore[i] != null)
+                m_ChangeObj[i].SetData(m_itemStore[i]);
         }
 
         UpdateHave();
@@ -131,12 +121,9 @@ public class DlgExchange : MonoBehaviour
 		ex_prompt.SetActive(false);
 		ex_prompt.transform.parent.animation.enabled = false;
 		
-        // All 12 entries are checked, including ones the server never filled, so an empty entry
-        // counts as affordable whenever the item count for its default type reaches its default
-        // price.
         for(int i = 0; i < m_itemStore.Length; i++)
         {
-            if (Player.Instance.GetItemCount(m_itemStore[i].m_expendType) >= m_itemStore[i].m_expendValue)
+            if (m_itemStore[i] != null && Player.Instance.GetItemCount(m_itemStore[i].m_expendType) >= m_itemStore[i].m_expendValue)
             {
 		        ex_prompt.SetActive(true);
 				ex_prompt.transform.parent.animation.enabled = true;
@@ -153,7 +140,8 @@ public class DlgExchange : MonoBehaviour
             if(i >= m_itemStore.Length)
                 break;
 
-            m_ChangeObj[i].UpdateData(m_itemStore[i]);
+            if (m_itemStore[i] != null)
+                m_ChangeObj[i].UpdateData(m_itemStore[i]);
         }
         UpdateHave();
     }

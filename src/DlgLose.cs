@@ -2,19 +2,33 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lose dialog. SetItem keeps the level's lose prizes ("item;count;gailv" entries); the server's
-/// item-convert reply names which one the left or right card turns into, and that item is given.
+/// Lose dialog. SetItem keeps the level's lose prizes ("item;count;gailv" entries). Each card's
+/// button buys it for m_GoumaiGem gems through the server's item convert (type 2, subtype 1 left
+/// or 2 right); the reply names which prize the card turns into, and that item is given.
 /// </summary>
 public class DlgLose : MonoBehaviour
 {
 	LoseItem m_ItemL;
 	LoseItem m_ItemR;
 	List<StrItem> m_Prize = new List<StrItem>();
+	public int m_GoumaiGem;
 
 	void Awake()
 	{
 		m_ItemL.Init(transform.Find("Panel/itemL").gameObject);
 		m_ItemR.Init(transform.Find("Panel/itemR").gameObject);
+		UIEventListener.Get(transform.Find("Panel/Button-itemL").gameObject).onClick = DoButtonItem;
+		UIEventListener.Get(transform.Find("Panel/Button-itemR").gameObject).onClick = DoButtonItem;
+	}
+
+	void DoButtonItem(GameObject obj)
+	{
+		byte side = (byte)(obj.name == "Button-itemL" ? 1 : 2);
+		if ((side == 1 ? m_ItemL : m_ItemR).m_MainUI.activeSelf || m_Prize.Count == 0)
+			return;
+		if (!elSingleton<Player>.Instance.AmpleGem(m_GoumaiGem))
+			return;
+		elSingleton<elNetManager>.Instance.m_PacketHandler_Purchase.Packet_ItemConvertSend(2, side, m_GoumaiGem);
 	}
 
 	public void SetItem(string[] items)

@@ -108,8 +108,6 @@ public class DlgWin : MonoBehaviour {
 				m_Item[i].SetItem(m_PrizeItem);
 				
 				m_Item[i].ShowItem();
-				// 增加大奖item获取！！加到角色实际数值上 
-				elSingleton<Player>.Instance.AddItemCount(m_PrizeItem.ItemId, (uint)m_PrizeItem.ItemCount, true);
 				
 				for (int j = 0; j < m_Item.Length - 1; j++)
 				{

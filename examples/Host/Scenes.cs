@@ -18,8 +18,8 @@ static partial class Scenes
         switch (scene)
         {
             case "dlgBegin": Begin(root); break;
-            case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); MailButtons(); break;
-            case "GameScene": Game(root); break;
+            case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); MailButtons(); RewardArt(); break;
+            case "GameScene": Game(root); WinLose(); break;
         }
         foreach (GameObject d in dialogs) d.SetActive(true);
         dialogs.Clear();
@@ -39,6 +39,55 @@ static partial class Scenes
         GameObject mail = GameObject.Find("dlgMail");
         for (int i = 1; i <= mail.GetComponent<DlgMail>().UICount; i++) Button("dlgMail/Panel/GameObject/List/Grid/box" + i.ToString("00") + "/Button-shanchu", mail, "DoDelete");
         Button("dlgMail/Panel/GameObject/Button-ShanChu", mail, "DeleteAll");
+    }
+
+    /// <summary>
+    /// The reward dialogs' state sprites, which the code turns on and off: each login day's done and
+    /// today marks (hidden until the list comes), the star prize's and the exchange offers' lit or
+    /// grey button, and the prompts on the map's star and exchange buttons.
+    /// </summary>
+    static void RewardArt()
+    {
+        for (int i = 1; i <= 31; i++)
+        {
+            Art("dlgAward/Panel/obj_award/ButtonAward" + i.ToString("00") + "/done", "yilingqu").SetActive(false);
+            Art("dlgAward/Panel/obj_award/ButtonAward" + i.ToString("00") + "/doing", "jinri").SetActive(false);
+        }
+        Art("dlgStar/Panel/Button-lingqu/jihuo", "liang");
+        Art("dlgStar/Panel/Button-lingqu/huihua", "hui");
+        for (int i = 1; i <= 12; i++)
+        {
+            Art("dlgExchange/Panel/obj_exchange" + i.ToString("00") + "/Button_exchange/Background01", "hui");
+            Art("dlgExchange/Panel/obj_exchange" + i.ToString("00") + "/Button_exchange/Background02", "liang");
+        }
+        Art("ButtonStar/Sprite_exPrompt", "tishi");
+        Art("ButtonExchange/Sprite_exPrompt", "tishi");
+    }
+
+    /// <summary>
+    /// The win dialog's card prices (the first pick free) and its take-all button, hooked in the
+    /// inspector; the lose dialog's card price; the cards' art (question mark, bubble).
+    /// </summary>
+    static void WinLose()
+    {
+        DlgWin win = Dialog<DlgWin>("dlgWin");
+        win.m_GoumaiGem = new[] { 0, 5, 10, 20, 30, 50 };
+        Button("dlgWin/Panel/awardlist/Button-all", win.gameObject, "DoButtonAll");
+        for (int i = 0; i < 6; i++)
+        {
+            Art("dlgWin/Panel/awardlist/list/item" + i + "/Spritewen", "wenhao");
+            Art("dlgWin/Panel/awardlist/list/item" + i + "/Sprite-qipao", "qipao");
+        }
+        Dialog<DlgLose>("dlgLose").m_GoumaiGem = 5;
+        Art("dlgLose/Panel/itemL/Sprite-qipao", "qipao");
+        Art("dlgLose/Panel/itemR/Sprite-qipao", "qipao");
+    }
+
+    static GameObject Art(string path, string sprite)
+    {
+        GameObject go = GameObject.Find(path);
+        go.AddComponent<UISprite>().spriteName = sprite;
+        return go;
     }
 
     static readonly List<GameObject> dialogs = new List<GameObject>();

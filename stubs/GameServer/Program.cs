@@ -511,7 +511,11 @@ class Program
 			int price = r.ReadInt32();
 			bool ok = price >= 0 && price <= p.Items[10];
 			if (ok) p.Items[10] -= (uint)price;
-			return Reply(PacketType.ePacketItemConvertSC, w => { w.Write(p.Guid); w.Write((byte)(ok ? 0 : 1)); w.Write(op); w.Write(sub); w.Write(price); w.Write(p.Items[10]); });
+			// A win card (op 1, sub = the card) or a lose card (op 2, sub 1 left, 2 right) bought
+			// for gems. The choice names a lose card's prize: the left card the level's first, the
+			// right card its second.
+			int choice = op == 2 ? sub - 1 : 0;
+			return Reply(PacketType.ePacketItemConvertSC, w => { w.Write(p.Guid); w.Write((byte)(ok ? 0 : 1)); w.Write(op); w.Write(sub); w.Write(choice); w.Write(p.Items[10]); });
 		}
 		case (ushort)PACKETTYPE.TYPE_MSG_APPLY_VOUCHER_CS:
 		{

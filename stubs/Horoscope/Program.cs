@@ -73,7 +73,7 @@ class Program
 			{ "summary", "Overall " + all + "%: love " + love + "%, money " + money + "%, work " + work + "%." },
 			{ "work", work + "%" },
 		};
-		return JsonSerializer.Serialize(new Dictionary<string, object> { { "error_code", 0 }, { "reason", "Succes" }, { "result", result } },
+		return JsonSerializer.Serialize(new Dictionary<string, object> { { "error_code", 0 }, { "reason", "Success" }, { "result", result } },
 			new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 	}
 
