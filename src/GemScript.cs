@@ -3567,7 +3567,7 @@ public class GemScript : MonoBehaviour
 
 	public int redniBrojUlancu;
 
-	public Gem tipLoptice;
+	public Gem tipLoptice = new Gem();
 
 	public Vector2 polozajUmatrici;
 

@@ -178,73 +178,73 @@ namespace Game.Tests
                 return result;
             };
         }
-    }
 
-    /// <summary>
-    /// A relay between the host and the server stand-in: it passes every frame on, but rewrites the
-    /// server's replies of the types chosen, as a server that answers differently would.
-    /// </summary>
-    public sealed class Relay : IDisposable
-    {
-        public readonly int Port;
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-
-        public Relay(int serverPort, Func<ushort, bool> which, Func<byte[], byte[]> rewrite)
+        /// <summary>
+        /// A relay between the host and the server stand-in: it passes every frame on, but rewrites the
+        /// server's replies of the types chosen, as a server that answers differently would.
+        /// </summary>
+        sealed class Relay : IDisposable
         {
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            new Thread(() =>
+            public readonly int Port;
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+            public Relay(int serverPort, Func<ushort, bool> which, Func<byte[], byte[]> rewrite)
             {
-                try
+                listener.Start();
+                Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                new Thread(() =>
                 {
-                    while (true)
+                    try
                     {
-                        TcpClient client = listener.AcceptTcpClient();
-                        var server = new TcpClient("127.0.0.1", serverPort);
-                        Pump(client.GetStream(), server.GetStream(), f => f);
-                        Pump(server.GetStream(), client.GetStream(), f => which(BitConverter.ToUInt16(f, 2)) ? rewrite(f) : f);
+                        while (true)
+                        {
+                            TcpClient client = listener.AcceptTcpClient();
+                            var server = new TcpClient("127.0.0.1", serverPort);
+                            Pump(client.GetStream(), server.GetStream(), f => f);
+                            Pump(server.GetStream(), client.GetStream(), f => which(BitConverter.ToUInt16(f, 2)) ? rewrite(f) : f);
+                        }
                     }
-                }
-                catch (SocketException) { }
-            }) { IsBackground = true }.Start();
-        }
+                    catch (SocketException) { }
+                }) { IsBackground = true }.Start();
+            }
 
-        static void Pump(NetworkStream from, NetworkStream to, Func<byte[], byte[]> rewrite)
-        {
-            new Thread(() =>
+            static void Pump(NetworkStream from, NetworkStream to, Func<byte[], byte[]> rewrite)
             {
-                try
+                new Thread(() =>
                 {
-                    for (byte[] frame; (frame = ReadFrame(from)) != null;)
+                    try
                     {
-                        byte[] bytes = rewrite(frame);
-                        to.Write(bytes, 0, bytes.Length);
+                        for (byte[] frame; (frame = ReadFrame(from)) != null;)
+                        {
+                            byte[] bytes = rewrite(frame);
+                            to.Write(bytes, 0, bytes.Length);
+                        }
                     }
-                }
-                catch (IOException) { }
-                catch (ObjectDisposedException) { }
-                to.Close();
-            }) { IsBackground = true }.Start();
-        }
+                    catch (IOException) { }
+                    catch (ObjectDisposedException) { }
+                    to.Close();
+                }) { IsBackground = true }.Start();
+            }
 
-        /// <summary>One frame, [u16 length][u16 type][body]; null at the end of the stream.</summary>
-        public static byte[] ReadFrame(Stream s)
-        {
-            byte[] head = new byte[2];
-            if (!Fill(s, head)) return null;
-            byte[] frame = new byte[BitConverter.ToUInt16(head, 0)];
-            head.CopyTo(frame, 0);
-            return Fill(s, new ArraySegment<byte>(frame, 2, frame.Length - 2)) ? frame : null;
-        }
+            /// <summary>One frame, [u16 length][u16 type][body]; null at the end of the stream.</summary>
+            public static byte[] ReadFrame(Stream s)
+            {
+                byte[] head = new byte[2];
+                if (!Fill(s, head)) return null;
+                byte[] frame = new byte[BitConverter.ToUInt16(head, 0)];
+                head.CopyTo(frame, 0);
+                return Fill(s, new ArraySegment<byte>(frame, 2, frame.Length - 2)) ? frame : null;
+            }
 
-        static bool Fill(Stream s, ArraySegment<byte> buffer)
-        {
-            for (int read = 0, n; read < buffer.Count; read += n)
-                if ((n = s.Read(buffer.Array, buffer.Offset + read, buffer.Count - read)) == 0)
-                    return false;
-            return true;
-        }
+            static bool Fill(Stream s, ArraySegment<byte> buffer)
+            {
+                for (int read = 0, n; read < buffer.Count; read += n)
+                    if ((n = s.Read(buffer.Array, buffer.Offset + read, buffer.Count - read)) == 0)
+                        return false;
+                return true;
+            }
 
-        public void Dispose() { listener.Stop(); }
+            public void Dispose() { listener.Stop(); }
+        }
     }
 }
