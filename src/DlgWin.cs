@@ -46,11 +46,6 @@ public class DlgWin : MonoBehaviour {
 		m_SuipianLabel = transform.Find("Panel/item0/Label-num0").GetComponent<UILabel>();
 	}
 
-	void Start()
-	{
-		gameObject.SetActive(false);
-	}
-	
 	public void ResetItem()
 	{
 		m_SelItemCount = 0;

@@ -1340,28 +1340,28 @@ public partial class InGameManager : MonoBehaviour
         // most one of them matches for any LoadLevel.
         if (LoadLevel == 2)
         {
-            TeachFinish.SetActive(false);
+            TeachFinish.SetActive(true);
             yield return new WaitForSeconds(0.2f);
             TeachFinish.GetComponent<Animation>().Play("duihuatanchuang_kai");
             m_finishtext.text = LanguageManager.TeachFinish2;
         }
         if (LoadLevel == 3)
         {
-            TeachFinish.SetActive(false);
+            TeachFinish.SetActive(true);
             yield return new WaitForSeconds(0.2f);
             TeachFinish.GetComponent<Animation>().Play("duihuatanchuang_kai");
             m_finishtext.text = LanguageManager.TeachFinish3;
         }
         if (LoadLevel == 4)
         {
-            TeachFinish.SetActive(false);
+            TeachFinish.SetActive(true);
             yield return new WaitForSeconds(0.2f);
             TeachFinish.GetComponent<Animation>().Play("duihuatanchuang_kai");
             m_finishtext.text = LanguageManager.TeachFinish4;
         }
         if (LoadLevel == 5)
         {
-            TeachFinish.SetActive(false);
+            TeachFinish.SetActive(true);
             yield return new WaitForSeconds(0.2f);
             TeachFinish.GetComponent<Animation>().Play("duihuatanchuang_kai");
             m_finishtext.text = LanguageManager.TeachFinish5;

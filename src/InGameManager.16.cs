@@ -477,7 +477,6 @@ public partial class InGameManager : MonoBehaviour {
 
     public void DoButtonEnd() {
         paused = false;
-        base.Invoke("HideEndContinue", 1f);
     }
 
     /// <summary>

@@ -157,7 +157,7 @@ public partial class InGameManager : MonoBehaviour
 								else if (this.m_PropToolsState == PropToolsEnum.Switch && this.clickedOn == gameObject)
 								{
 									// With a gem already selected, a second tap cancels the switch
-									// tool. Otherwise only gems of GemTypeEnum.None can be picked.
+									// tool. Otherwise only plain gems can be picked.
 									if (this.PropSelectGem != new Vector2(-1f, -1f))
 									{
 										this.ShowBackEff(false);
@@ -168,7 +168,7 @@ public partial class InGameManager : MonoBehaviour
 										this.tubiao_xuanzhong.gameObject.SetActive(false);
 										this.BackEmpty.SetActive(false);
 									}
-									else if (component.tipLoptice.GemType == GemTypeEnum.None)
+									else if (component.tipLoptice.GemType == GemTypeEnum.Normal)
 									{
 										if (this.HaveTeachGem)
 										{
@@ -302,9 +302,9 @@ public partial class InGameManager : MonoBehaviour
 						}
 						else
 						{
-							// rocketEndMove latches, so the event and the delayed EndOfmoveRocket
-							// fire once per settled board. With a non-zero rocketRate, moves stay
-							// blocked and the search flags are cleared until that call.
+							// rocketEndMove latches, so the event fires once per settled board.
+							// With a non-zero rocketRate the search flags are cleared and moves
+							// come back on the next settled frame.
 							if (InGameManager.EndOfMoveRocket != null && !this.rocketEndMove)
 							{
 								InGameManager.EndOfMoveRocket(null, null);
@@ -314,7 +314,6 @@ public partial class InGameManager : MonoBehaviour
 								this.rocketEndMove = true;
 								if (this.rocketRate != 0f)
 								{
-									base.Invoke("EndOfmoveRocket", 0.3f);
 									this.checkForMoves = false;
 									this.proveriLance = false;
 									InGameManager.readyToFall = false;
@@ -667,8 +666,6 @@ public partial class InGameManager : MonoBehaviour
 			{
 				this.eff_xichenqi.particleSystem.Stop();
 			}
-			// DodajUTeglu fires 1.35 s after arrival, whatever else happens after this point.
-			this.Invoke("DodajUTeglu", 1.35f);
 			this.collectCandy[_colloct].GetCollect().animation.Play("guanzi_qi");
 			this.obj_Collect.transform.FindChild("obj_guanzi").animation.Play();
 			if (this.tipNivoa != GameTypes.ActivityRocket)
@@ -744,7 +741,6 @@ public partial class InGameManager : MonoBehaviour
 			{
 				yield return null;
 			}
-			this.Invoke("DodajUTeglu", 1.35f);
 			this.collectCandy[_colloct].GetCollect().animation.Play("guanzi_qi");
 			this.obj_Collect.transform.FindChild("obj_guanzi").animation.Play();
 			// For the bring-down path the goal shows bringDownNumber rather than subtracting one.

@@ -657,12 +657,12 @@ public partial class InGameManager : MonoBehaviour
 		{
 			theScore = ActivityRocketXiaochu;
 		}
-		// Each branch compares against score. With StarsLimit {1000, 2000, 3000}, a score of 999
+		// Each branch compares against theScore. With StarsLimit {1000, 2000, 3000}, a score of 999
 		// lights no star, 1500 lights one, 2500 lights two, and 3000 or more lights all three.
-		if(score < StarsLimit[0])
+		if(theScore < StarsLimit[0])
 		{
 		}
-		else if(score < StarsLimit[1])
+		else if(theScore < StarsLimit[1])
 		{
 			ScoreStars[0].enabled = true; 
 			// The sparkle child is switched on and played only while it is still inactive, so it
@@ -674,7 +674,7 @@ public partial class InGameManager : MonoBehaviour
 				ScoreStars[0].transform.Find("jindutiao_xingxing").particleSystem.Play();
 			}
 		}
-		else if(score < StarsLimit[2])
+		else if(theScore < StarsLimit[2])
 		{
 			ScoreStars[1].enabled = true; 
 			ScoreStars[0].enabled = true;
@@ -699,7 +699,7 @@ public partial class InGameManager : MonoBehaviour
 		// With StarsLimit[2] = 3000 and a score of 1350, levela is 0.45, which shows hud_jindu4
 		// and moves the effect to obj_starsPosition[3]. obj_starsPosition must hold at least 10
 		// entries.
-		float levela = (1f * score) / StarsLimit[2]; //
+		float levela = (1f * theScore) / StarsLimit[2]; //
 		// Below one tenth the sprite name is cleared and the effect goes back to its starting
 		// position. Its active state is not changed here.
 		if (levela < 0.1)

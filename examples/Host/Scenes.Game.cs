@@ -22,5 +22,6 @@ static partial class Scenes
         game.lopticaObjekat.AddComponent<BoxCollider>().size = new Vector3(70, 70, 1);
         game.TempItemToolsCount = 3;
         game.CollectCandyCount = 3;
+        Items();
     }
 }

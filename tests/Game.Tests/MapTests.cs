@@ -10,7 +10,7 @@ namespace Game.Tests
         const string Start = "wait 2;click ButtonTouch;wait 12;";
 
         /// <summary>A new player, then values saved under the game's own keys (gold, stamina, results…) as a run would leave them.</summary>
-        static HostRun Player(params (string key, int value)[] saved)
+        internal static HostRun Player(params (string key, int value)[] saved)
         {
             var host = new HostRun();
             host.Run("wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12");
