@@ -2,7 +2,7 @@
 // code looks up by name and the inspector values it reads), runs the frames at a fixed step, and
 // passes typed input lines to the game, one input each:
 //   click PATH | press PATH | release PATH | type PATH TEXT | drag X1 Y1 X2 Y2 | key escape
-//   wait SECONDS | screen | sounds | quit
+//   wait SECONDS | screen | board | sounds | quit
 using System;
 using System.Linq;
 using UnityEngine;
@@ -32,6 +32,7 @@ static class Program
                 case "drag": Drag(a.Skip(1).Select(float.Parse).ToArray()); break;
                 case "wait": Frames((int)Math.Round(float.Parse(a[1]) / Step)); continue;
                 case "screen": Console.Write(Engine.Screen()); continue;
+                case "board": Console.Write(Scenes.Board()); continue;
                 case "sounds": Console.WriteLine("played: " + string.Join(", ", AudioSource.Played)); AudioSource.Played.Clear(); continue;
                 case "quit": Engine.QuitRequested = true; continue;
                 default: Console.WriteLine("unknown input: " + a[0]); continue;

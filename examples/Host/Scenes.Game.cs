@@ -22,6 +22,37 @@ static partial class Scenes
         game.lopticaObjekat.AddComponent<BoxCollider>().size = new Vector3(70, 70, 1);
         game.TempItemToolsCount = 3;
         game.CollectCandyCount = 3;
+        // The score label that the inspector links (Awake finds it again as "scoreText"), the stars
+        // of the score bar, and the enter menu's parts that the code finds by name.
+        UnityEngine.Object.DestroyImmediate(game.scoreSoFar.gameObject);
+        game.scoreSoFar = new GameObject("scoreText").AddComponent<UILabel>();
+        for (int i = 1; i <= 3; i++) Sprite("Star0" + i, "xing");
+        const string menu = "dlgEnter/panel/all/";
+        foreach (string s in new[] { "guanqiamubiao", "sprite_mubiao", "TypeOfGame", "TypeOfGame2" }) GameObject.Find(menu + "spriteinfo/" + s);
+        GameObject.Find(menu + "GameObject/obj_huli/HighScoreST");
         Items();
+    }
+
+    /// <summary>
+    /// The `board` input: the board's cells row by row, the top row first, each the gem's colour
+    /// (3 letters) and type letter (Gem.ConvertToChar: R plain, H/V striped, B bomb, S super…),
+    /// "*" on a gem that plays the idle hint, "...." for no gem; then the moves, seconds and score.
+    /// </summary>
+    public static string Board()
+    {
+        var game = UnityEngine.Object.FindObjectOfType<InGameManager>();
+        if (game == null || game.glavnaMatrica == null) return "no board\n";
+        var sb = new System.Text.StringBuilder();
+        for (int y = game.brojVrsta - 1; y >= 0; y--)
+        {
+            sb.Append(y);
+            for (int x = 0; x < game.brojKolona; x++)
+            {
+                GemScript g = game.glavnaMatrica[x, y];
+                sb.Append(' ').Append(g == null ? "...." : g.tipLoptice.GemColor.ToString().Substring(0, 3) + Gem.ConvertToChar(g.tipLoptice.GemType) + (g.animation["animaTishi02"].enabled ? "*" : ""));
+            }
+            sb.AppendLine();
+        }
+        return sb.Append("moves ").Append(InGameManager.movesSoFar).Append(" seconds ").Append(InGameManager.secondsSoFar).Append(" score ").Append(InGameManager.score).AppendLine().ToString();
     }
 }

@@ -75,6 +75,9 @@ namespace FenvoBex
 			// not-enough-gems box in the game scene.
 			if(type1 == 0)
 			{
+				// The gem total is applied first, even outside the game scene, so a card's gem
+				// prize is added to it.
+				elSingleton<Player>.Instance.SetGem(gem);
 				if(Application.loadedLevelName == "GameScene")
 				{
 					// optype 1 passes type2 to the win dialog; optype 2 uses type2 1 or 2 to
@@ -100,8 +103,6 @@ namespace FenvoBex
 						}  
 					}	
 				}
-				// The gem total is applied on success even outside the game scene.
-				elSingleton<Player>.Instance.SetGem(gem);
 			}
 			else
 			{

@@ -123,6 +123,94 @@ namespace Game.Tests
             }
         }
 
+        const string Card = "dlgWin/Panel/awardlist/list/item";
+
+        [Fact]
+        public void AWonLevelsCards_TheFirstPickIsFreeTheNextPaidThroughTheServer_TakeAllGivesEachPrizeOnce()
+        {
+            using (var server = new GameServerRun())
+            using (var host = server.Host())
+            using (var other = server.Host())
+            {
+                host.Run(NewPlayer);
+                string[] screens;
+                using (var game = new LiveHost(host))
+                    screens = new[] { WinLevel1(game) }.Concat(Screens(game.Send("click list/item0;wait 1;screen;click list/item1;wait 1;screen"))).ToArray();
+                // Level 1's prizes: the main one 200 gold, and 2 gems in the pool.
+                for (int i = 0; i < 6; i++) Assert.Contains(Card + i + "/Spritewen (0, 0): wenhao", screens[0]);
+                Assert.Contains("dlgWin/Panel/item0/Sprite-item0 (0, 0): item20", screens[0]);
+                Assert.Contains(Card + "0/Sprite-item0 (0, 0): item09", screens[1]);
+                Assert.Contains(Card + "0/Label-num0 (0, 0): 200", screens[1]);
+                Assert.Contains("list/Label (0, 0): Pick again for 5 gems", screens[1]);
+                Assert.Contains(Card + "1/Sprite-item0 (0, 0): item10", screens[2]);
+                Assert.Contains(Card + "1/Label-num0 (0, 0): 2", screens[2]);
+                Assert.Contains(Card + "2/Spritewen (0, 0): wenhao", screens[2]);
+                Assert.Contains("list/Label (0, 0): Pick again for 10 gems", screens[2]);
+                Assert.Equal(1, Count(server.Output, "recv 312 "));
+                Assert.Equal(1400, (int)Prefs(host)["PropTools9"]);
+                Assert.Equal(100 - 5 + 2, (int)Prefs(host)["PropTools10"]);
+                // The server took the 5 gems and was told of the 2 won: the next start has them so.
+                Assert.Contains(Gems + (100 - 5 + 2) + "\n", HostRun.LastScreen(host.Run(Again + "screen")));
+
+                // Another player takes all the cards at once: each prize comes once.
+                other.Run(NewPlayer);
+                using (var game = new LiveHost(other))
+                    screens = new[] { WinLevel1(game) }.Concat(Screens(game.Send("click awardlist/Button-all;wait 1;screen"))).ToArray();
+                Assert.Contains(Card + "0/Sprite-item0 (0, 0): item09", screens[1]);
+                Assert.Contains(Card + "1/Sprite-item0 (0, 0): item10", screens[1]);
+                for (int i = 2; i < 6; i++) Assert.Contains(Card + i + "/Sprite-qipao (0, 0): qipao", screens[1]);
+                Assert.DoesNotContain("Spritewen", screens[1]);
+                JsonObject prefs = Prefs(other);
+                Assert.Equal(1400, (int)prefs["PropTools9"]);
+                Assert.Equal(102, (int)prefs["PropTools10"]);
+            }
+        }
+
+        [Fact]
+        public void ALostLevelsTwoCardsAreBoughtForGemsThroughTheServerEachOnce()
+        {
+            using (var server = new GameServerRun())
+            using (var host = server.Host())
+            {
+                // Level 2 is timed: a tap starts its clock; at zero the continue offer is turned down.
+                string[] screens = Screens(host.Run(NewPlayer + "click dlgAward/Panel/Button-close;click nivo02;wait 2;click ButtonStart;wait 10;click yindao4xiaolist;wait 3;"
+                    + "drag 35 35 35 35;wait 100;click dlgContinue/Buttonclose;wait 3;screen;"
+                    + "click dlgLose/Panel/Button-itemL;wait 1;screen;click dlgLose/Panel/Button-itemR;wait 1;screen;click dlgLose/Panel/Button-itemL;wait 1;screen"));
+                Assert.Contains("dlgLose/Panel/Button-itemL (0, 0): [button]", screens[0]);
+                Assert.DoesNotContain("dlgLose/Panel/itemL", screens[0]);
+                Assert.Contains("ButtonItem01/text (0, 0): 0", screens[0]);
+                // Level 2's lose prizes: item 1, then item 2.
+                Assert.Contains("dlgLose/Panel/itemL/Sprite-item0 (0, 0): item01", screens[1]);
+                Assert.Contains("dlgLose/Panel/itemL/Label-num0 (0, 0): 1", screens[1]);
+                Assert.Contains("ButtonItem01/text (0, 0): 1", screens[1]);
+                Assert.DoesNotContain("dlgLose/Panel/itemR", screens[1]);
+                Assert.Contains("dlgLose/Panel/itemR/Sprite-item0 (0, 0): item02", screens[2]);
+                Assert.Contains("ButtonItem02/text (0, 0): 1", screens[2]);
+                Assert.Contains("ButtonItem01/text (0, 0): 1", screens[3]);
+                Assert.Equal(2, Count(server.Output, "recv 312 "));
+                JsonObject prefs = Prefs(host);
+                Assert.Equal(90, (int)prefs["PropTools10"]);
+                Assert.Equal(1, (int)prefs["PropTools1"]);
+                Assert.Equal(1, (int)prefs["PropTools2"]);
+            }
+        }
+
+        /// <summary>Plays level 1 from the map (its tutorial first) until it is won; returns the screen with the win dialog.</summary>
+        static string WinLevel1(LiveHost game)
+        {
+            game.Send(Again + "click nivo01;wait 2;click ButtonStart;wait 10;click yindaomubiao;wait 2;click yindaobushu;wait 2");
+            string screen = game.Screen();
+            for (int i = 0; i < 20 && !game.Log.Contains("Game Win"); i++)
+            {
+                game.Send(new Board(screen).Swap() + ";wait 4");
+                screen = game.Screen();
+            }
+            // The moves left play out as bonus, then the dialog opens.
+            for (int i = 0; i < 12 && !screen.Contains("dlgWin/Panel"); i++)
+                screen = game.Send("wait 5;screen");
+            return screen;
+        }
+
         static int Count(string text, string what) { return text.Split(what).Length - 1; }
 
         static JsonObject Prefs(HostRun host)
