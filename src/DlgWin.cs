@@ -103,7 +103,7 @@ public class DlgWin : MonoBehaviour {
 				m_Item[i].SetItem(m_PrizeItem);
 				
 				m_Item[i].ShowItem();
-				elSingleton<Player>.Instance.AddItemCount(m_PrizeItem.ItemId, (uint)m_PrizeItem.ItemCount, true);
+				
 				for (int j = 1; j < m_Item.Length; j++)
 				{
 					if (m_ShowItem.Count <= 0)

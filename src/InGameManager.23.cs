@@ -342,6 +342,8 @@ public partial class InGameManager : MonoBehaviour
 	/// Compares a row run with a column run. -42: they do not cross. Otherwise the index of the
 	/// crossing cell in the first list: plus 1000 when a run of five or more is involved (a
 	/// SpecialSuper is made there), as it is when an L or T of shorter runs makes a bomb.
+	/// PronadjiLance keeps a run once for each of its cells; a run that already went into a chain
+	/// this pass crosses nothing again.
 	/// </summary>
 	private int CheckLOrT(List<Vector2> prvaLista, List<Vector2> drugaLista)
 	{
@@ -364,6 +366,19 @@ public partial class InGameManager : MonoBehaviour
 			}
 		}
 		return -42;
+	}
+
+	private bool LanacUzet(List<Vector2> lista)
+	{
+		foreach (Vector2 polje in lista)
+		{
+			GemScript gemScript = this.glavnaMatrica[(int)polje.x, (int)polje.y];
+			if (gemScript == null || gemScript.markedForDestroy || gemScript.vecProverena)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>

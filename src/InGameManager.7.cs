@@ -39,6 +39,7 @@ public partial class InGameManager : MonoBehaviour
 				// The target animation starts whether or not any booster was owned.
 				target.SetActive (true);
 				target.animation.Play ("target");
+				NeedDoTeach ();
 		}
 
 		private IEnumerator BuffMove (int BuffId)

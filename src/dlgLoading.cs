@@ -74,10 +74,5 @@ public class dlgLoading : MonoBehaviour
 		{
 			LoadOutEvent(this, EventArgs.Empty);
 		}
-		// 游戏场景：加载完后检查新手教学
-		if (Application.loadedLevelName == "GameScene")
-		{
-			GameObject.Find("Root").SendMessage("NeedDoTeach");
-		}
 	}
 }

@@ -36,7 +36,8 @@ static partial class Scenes
     /// <summary>
     /// The `board` input: the board's cells row by row, the top row first, each the gem's colour
     /// (3 letters) and type letter (Gem.ConvertToChar: R plain, H/V striped, B bomb, S super…),
-    /// "*" on a gem that plays the idle hint, "...." for no gem; then the moves, seconds and score.
+    /// "*" on a gem that plays the idle hint, "...." for no gem; then the moves, seconds, score and
+    /// the world point of cell (0, 0)'s centre (cells are 70 apart).
     /// </summary>
     public static string Board()
     {
@@ -53,6 +54,8 @@ static partial class Scenes
             }
             sb.AppendLine();
         }
-        return sb.Append("moves ").Append(InGameManager.movesSoFar).Append(" seconds ").Append(InGameManager.secondsSoFar).Append(" score ").Append(InGameManager.score).AppendLine().ToString();
+        Vector3 origin = GameObject.Find("Grid").transform.position + new Vector3(game.brojLRSym, game.brojUDSym, 0);
+        return sb.Append("moves ").Append(InGameManager.movesSoFar).Append(" seconds ").Append(InGameManager.secondsSoFar).Append(" score ").Append(InGameManager.score)
+            .Append(" cell00 ").Append(origin.x).Append(' ').Append(origin.y).AppendLine().ToString();
     }
 }

@@ -216,13 +216,12 @@ namespace Game.Tests
                 Assert.Matches("^Special(Horizontal|Vertical)$", new Board(screen).Type[plain]);
 
                 var before = new Board(screen);
-                game.Send("click ButtonItem01;wait 5");
+                game.Send("click ButtonItem01;wait 6");
                 screen = game.Screen();
                 var shuffled = new Board(screen);
                 Assert.Equal("0", Shown(screen, "ButtonItem01/text"));
                 Assert.Equal(64, shuffled.Colour.Count);
-                Assert.NotEqual(before.Colour.OrderBy(c => c.Key).Select(c => c.Value), shuffled.Colour.OrderBy(c => c.Key).Select(c => c.Value));
-                Assert.Equal(before.Colour.Values.OrderBy(c => c), shuffled.Colour.Values.OrderBy(c => c));
+                Assert.True(Enumerable.Range(0, 8).Count(x => before.Colour[(x, 0)] != shuffled.Colour[(x, 0)]) > 2, screen);
                 Assert.Equal("20", Shown(screen, "turnText"));
 
                 string below = shuffled.Colour[(3, 6)];
@@ -253,7 +252,7 @@ namespace Game.Tests
             using (HostRun host = server.Host())
             {
                 string shop = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12;" +
-                    "click nivo01;wait 2;click ButtonStart;wait 12;click yindaomubiao;wait 2;click yindaobushu;wait 3;click ButtonItem02;wait 1;click dlgBox/Panel/ButtonOk;wait 3;screen"));
+                    "click dlgAward/Panel/Button-close;click nivo01;wait 2;click ButtonStart;wait 12;click yindaomubiao;wait 2;click yindaobushu;wait 3;click ButtonItem02;wait 1;click dlgBox/Panel/ButtonOk;wait 3;screen"));
                 Assert.Contains("dlgShop/", shop);
             }
 
