@@ -347,7 +347,7 @@ public partial class InGameManager : MonoBehaviour
 	/// </summary>
 	private int CheckLOrT(List<Vector2> prvaLista, List<Vector2> drugaLista)
 	{
-		if (prvaLista == null || drugaLista == null || prvaLista.Count < this.potrebanBrZaLanac || drugaLista.Count < this.potrebanBrZaLanac)
+		if (prvaLista == null || drugaLista == null || prvaLista.Count < this.potrebanBrZaLanac || drugaLista.Count < this.potrebanBrZaLanac || this.LanacUzet(prvaLista) || this.LanacUzet(drugaLista))
 		{
 			return -42;
 		}
