@@ -146,7 +146,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheActivityLevels_StepByStepIsClearedByItsOneSwap_SnowRisesEveryFiveMoves_RocketWavesCountTheirPieces()
+        public void TheActivityLevels_StepByStepIsClearedByItsOneSwap_SnowRisesEveryFiveMovesAndBreaksBesideLines_RocketWavesCountTheirPieces()
         {
             using (HostRun host = MapTests.Player(Won(1)))
             using (var game = new LiveHost(host))
@@ -157,7 +157,7 @@ namespace Game.Tests
                 var board = new Board(screen);
                 Assert.Equal(6, board.Colour.Count);
                 game.Send(board.Swap() + ";wait 8");
-                Assert.Empty(new Board(game.Screen()).Colour.Where(c => c.Value != "Black"));
+                Assert.DoesNotContain(new Board(game.Screen()).Colour, c => c.Value != "Black");
                 Assert.Contains("Game Win", game.Log);
                 Assert.Equal(1, (int)Saved(host)["tutorijalActivity1"]);
             }
@@ -180,6 +180,12 @@ namespace Game.Tests
                 Assert.Contains(Enumerable.Range(0, 8), x => board.Type.GetValueOrDefault((x, 0)) == "Stone");
                 Assert.Equal(64, board.Pieces);
                 Assert.Equal(64, board.Colour.Count);
+
+                // A line cleared next to the snow breaks the stones it touches.
+                int stones = Enumerable.Range(0, 8).Count(x => board.Type.GetValueOrDefault((x, 0)) == "Stone");
+                game.Send(board.Swap((cell, colour) => cell.y == 1 && board.Type.GetValueOrDefault((cell.x, 0)) == "Stone") + ";wait 6");
+                board = new Board(game.Screen());
+                Assert.InRange(Enumerable.Range(0, 8).Count(x => board.Type.GetValueOrDefault((x, 0)) == "Stone"), 0, stones - 1);
             }
 
             using (HostRun host = MapTests.Player(Won(1)))
@@ -206,7 +212,7 @@ namespace Game.Tests
                 game.Send(Map + "click nivo01;wait 2;click ButtonStart;wait 10;click ButtonItem03;wait 3");
                 string screen = game.Screen();
                 Assert.Equal("1", Shown(screen, "ButtonItem03/text"));
-                Assert.Single(new Board(screen).Type.Where(t => t.Value == "SpecialSuper"));
+                Assert.Single(new Board(screen).Type, t => t.Value == "SpecialSuper");
 
                 var board = new Board(screen);
                 var plain = board.Colour.Keys.OrderBy(c => c.y).ThenBy(c => c.x).First(c => !board.Type.ContainsKey(c));
@@ -273,8 +279,8 @@ namespace Game.Tests
                 Assert.Equal("20", Shown(s[0], "turnText"));
                 Assert.Equal("23", Shown(s[1], "turnText"));
                 var board = new Board(s[1]);
-                Assert.Single(board.Type.Where(t => t.Value == "Bomb"));
-                Assert.Single(board.Type.Where(t => t.Value == "SpecialHorizontal" || t.Value == "SpecialVertical"));
+                Assert.Single(board.Type, t => t.Value == "Bomb");
+                Assert.Single(board.Type, t => t.Value == "SpecialHorizontal" || t.Value == "SpecialVertical");
                 Assert.Equal(1000 - 48 - 64 - 80, (int)Saved(host)["PropTools9"]);
             }
         }
