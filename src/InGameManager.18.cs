@@ -439,14 +439,13 @@ public partial class InGameManager : MonoBehaviour
                         }
                     }
 
-                    // In this tick the minutes are not padded. For example, 125 s shows "2:05",
-                    // while the first display showed "02:05".
+                    // As in the first display, 125 s shows "02:05".
                     this.minutes__3 = InGameManager.secondsSoFar / 60;
                     this.seconds__4 = InGameManager.secondsSoFar % 60;
                     this.sb__0 = new StringBuilder();
                     if (this.minutes__3 < 10)
                     {
-                        this.sb__0.Append(this.minutes__3);
+                        this.sb__0.Append("0").Append(this.minutes__3);
                     }
                     else
                     {

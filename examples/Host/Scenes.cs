@@ -66,7 +66,7 @@ static partial class Scenes
 
     /// <summary>
     /// The win dialog's card prices (the first pick free) and its take-all button, hooked in the
-    /// inspector; the lose dialog's card price; the cards' art (question mark, bubble).
+    /// inspector; the lose dialog's card price; the cards' art (question mark, bubble) and the stars.
     /// </summary>
     static void WinLose()
     {
@@ -78,6 +78,7 @@ static partial class Scenes
             Art("dlgWin/Panel/awardlist/list/item" + i + "/Spritewen", "wenhao");
             Art("dlgWin/Panel/awardlist/list/item" + i + "/Sprite-qipao", "qipao");
         }
+        for (int i = 1; i <= 3; i++) Art("dlgWin/Panel/Stars/Star" + i + "/star" + i, "xing");   // the stars won, lit as the score bar's
         Dialog<DlgLose>("dlgLose").m_GoumaiGem = 5;
         Art("dlgLose/Panel/itemL/Sprite-qipao", "qipao");
         Art("dlgLose/Panel/itemR/Sprite-qipao", "qipao");
