@@ -8,6 +8,11 @@ namespace Game.Tests
     /// <summary>Starts the game the README's way (the host program), feeds it typed lines and returns what it printed.</summary>
     public sealed class HostRun : IDisposable
     {
+        /// <summary>A new player from the start to the map; a second start; the map's gem and gold labels.</summary>
+        public const string NewPlayer = "wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12;";
+        public const string Again = "wait 2;click ButtonTouch;wait 12;";
+        public const string Gems = "Top/Baoshi/ButtonBaoshi/Label (0, 0): ";
+
         public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
         public string Log { get; private set; }

@@ -15,9 +15,7 @@ namespace Game.Tests
     /// <summary>The dialogs that work through the game server: daily reward, star prizes, exchange, and the win and lose cards.</summary>
     public class RewardTests
     {
-        const string NewPlayer = "wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12;";
-        const string Again = "wait 2;click ButtonTouch;wait 12;";
-        const string Gems = "Top/Baoshi/ButtonBaoshi/Label (0, 0): ";
+        const string NewPlayer = HostRun.NewPlayer, Again = HostRun.Again, Gems = HostRun.Gems;
         const string Gold = "Top/Money/ButtonMoney/Label (0, 0): ";
         const string Day = "dlgAward/Panel/obj_award/ButtonAward";
         const string Star = "dlgStar/Panel/";

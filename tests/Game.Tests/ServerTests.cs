@@ -70,9 +70,7 @@ namespace Game.Tests
 
     public class ServerTests
     {
-        const string NewPlayer = "wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12;click dlgAward/Panel/Button-close;";
-        const string Again = "wait 2;click ButtonTouch;wait 12;";
-        const string Gems = "Top/Baoshi/ButtonBaoshi/Label (0, 0): ";
+        const string NewPlayer = HostRun.NewPlayer + "click dlgAward/Panel/Button-close;", Again = HostRun.Again, Gems = HostRun.Gems;
         const string Stamina = "Top/Tili/ButtonTili/Labeltili (0, 0): ";
         const string Mail = "dlgMail/Panel/GameObject/List/Grid/";
         const string Friend = "dlgFriend/Panel/List/Grid/FriendBox/";
