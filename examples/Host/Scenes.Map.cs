@@ -12,12 +12,12 @@ static partial class Scenes
         map.m_onLock = Engine.Prefab("onLock");
         map.m_onLock.AddComponent<UISprite>().spriteName = "suo";
         Sprite("model_jixiangwu02", "jixiangwu02");
-        for (int i = 1; i <= 6; i++)
+        for (int i = 1; i <= 7; i++)
         {
             Level("dlgGuanKaEnter/panel/Down01/di/group/nivo0" + i, root);
             for (int j = 1; j <= 3; j++) Sprite("nivo0" + i + "/Show0" + j, "xing");
         }
-        Level("dlgGuanKaEnter/ActiviPanel/Down01/di/group/event01", root);
+        for (int i = 1; i <= 2; i++) Level("dlgGuanKaEnter/ActiviPanel/Down01/di/group/event0" + i, root);
         Level("eventList/everyday1", root);
         Level("eventList/everyday2", root);
         // The enter menu's parts that the code finds by name; the tutorial's label in its guide.

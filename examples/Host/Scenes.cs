@@ -116,12 +116,12 @@ static partial class Scenes
         Object.DontDestroyOnLoad(go);
         go.SetActive(false);
         GameManager gm = go.AddComponent<GameManager>();
-        gm.D_LevelCount = 6;
-        gm.D_WorldCount = new[] { 6 };
+        gm.D_LevelCount = 7;
+        gm.D_WorldCount = new[] { 7 };
         gm.D_TutorijalCount = 6;
         gm.D_ActivityTeachCount = 0;
-        gm.D_ActivityCount = new[] { 1 };
-        gm.D_ActivityWorldCount = new[] { 1 };
+        gm.D_ActivityCount = new[] { 1, 1 };
+        gm.D_ActivityWorldCount = new[] { 2 };
         gm.D_EveryDayCount = new[] { 3, 3 };
         gm.D_ItemUseLock = new int[32];
         gm.D_TiliMoney = new[] { 5, 10, 20 };

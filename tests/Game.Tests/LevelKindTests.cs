@@ -146,7 +146,40 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheActivityLevels_StepByStepIsClearedByItsOneSwap_SnowRisesEveryFiveMovesAndBreaksBesideLines_RocketWavesCountTheirPieces()
+        public void KillerBombsAndChameleonsFallAtTheTablesRates_ABombCountsTheMovesDownAndLosesTheLevelAtZero_AChameleonChangesColourInPlace()
+        {
+            using (HostRun host = MapTests.Player(Won(6)))
+            using (var game = new LiveHost(host))
+            {
+                game.Send(Map + "click nivo07;wait 2;click ButtonStart;wait 10");
+                string screen = game.Screen();
+                var board = new Board(screen);
+                Assert.DoesNotContain("Chameleon", board.Type.Values);
+                var bombs = new List<string>();
+                bool changed = false;
+                for (int i = 0; i < 12 && Shown(screen, "dlgLose/Panel/Button-again") == null; i++)
+                {
+                    game.Send(board.Swap() + ";wait 6");
+                    screen = game.Screen();
+                    var next = new Board(screen);
+                    bombs.Add(string.Join(" ", Regex.Matches(screen, @"killerBomb\(Clone\) \([^)]*\): (\d+)").Select(m => m.Groups[1].Value)));
+                    // A chameleon whose column kept its other gems stayed in its cell.
+                    changed |= Enumerable.Range(0, 8).Any(x => Enumerable.Range(0, 8).All(y => board.Type.GetValueOrDefault((x, y)) == "Chameleon" || next.Type.GetValueOrDefault((x, y)) == "Chameleon" || board.Colour.GetValueOrDefault((x, y)) == next.Colour.GetValueOrDefault((x, y)))
+                        && Enumerable.Range(0, 8).Any(y => board.Type.GetValueOrDefault((x, y)) == "Chameleon" && next.Type.GetValueOrDefault((x, y)) == "Chameleon" && board.Colour[(x, y)] != next.Colour[(x, y)]));
+                    board = next;
+                }
+                // Two fell with the first refill at the table's count; a move whose swap came while the
+                // board still fell counted nothing. The last move took the level at 0, moves left.
+                Assert.Equal("6 6,5 5,4 4,4 4,3 3,2 2,1 1,", string.Join(",", bombs));
+                Assert.Equal("13", Shown(screen, "turnText"));
+                Assert.True(changed);
+                Assert.Equal("(anim weiqu)", Shown(screen, "girlNormal"));
+                Assert.Contains("DCLevels.fail 1,7", game.Log);
+            }
+        }
+
+        [Fact]
+        public void TheActivityLevels_StepByStepIsClearedByItsOneSwap_SnowRisesEveryFiveMovesAndBreaksBesideLines_RocketWavesCountTheirPieces_EarthRisesARowEachTimeItsClockRunsOutUntilTheTop()
         {
             using (HostRun host = MapTests.Player(Won(1)))
             using (var game = new LiveHost(host))
@@ -200,6 +233,33 @@ namespace Game.Tests
                 screen = game.Screen();
                 Assert.Equal("9", Shown(screen, "turnText"));
                 Assert.InRange(int.Parse(Shown(screen, "Label_emoshu")), 3, 64);
+            }
+
+            using (HostRun host = MapTests.Player(Won(1)))
+            using (var game = new LiveHost(host))
+            {
+                game.Send(Map + "click ButtonBack;wait 4;click event02;wait 2;click ButtonStart;wait 10");
+                string screen = game.Screen();
+                var board = new Board(screen);
+                Assert.Equal(8, board.Colour.Count(c => c.Key.y == 0));
+                Assert.Equal(8, board.Colour.Count);
+                Assert.Equal("00:10", Shown(screen, "timeText"));
+
+                // The clock runs from the first touch; at 0 the board rises a row and a new one comes in below.
+                game.Send(board.Tap((0, 0)) + ";wait 11");
+                var risen = new Board(game.Screen());
+                Assert.Equal(16, risen.Colour.Count);
+                Assert.All(Enumerable.Range(0, 8), x => Assert.Equal(board.Colour[(x, 0)], risen.Colour[(x, 1)]));
+                game.Send(risen.Swap() + ";wait 2");
+                screen = game.Screen();
+                Assert.InRange(new Board(screen).Colour.Count, 0, 13);
+                Assert.NotEqual("0", Shown(screen, "scoreText"));
+                Assert.Null(Shown(screen, "dlgLose/Panel/Button-again"));
+
+                // Once the rows reach the top, the next rise loses the level.
+                screen = game.Send("wait 80;screen");
+                Assert.Equal("(anim weiqu)", Shown(screen, "girlNormal"));
+                Assert.NotNull(Shown(screen, "dlgLose/Panel/Button-again"));
             }
         }
 
