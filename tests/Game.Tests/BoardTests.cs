@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
@@ -17,17 +18,6 @@ namespace Game.Tests
     public class BoardTests
     {
         const string Level1 = "wait 2;click ButtonTouch;wait 12;click nivo01;wait 2;click ButtonStart;wait 10;click yindaomubiao;wait 2;click yindaobushu;wait 2";
-
-        static string Shown(string screen, string path)
-        {
-            Match m = Regex.Match(screen, "(^|/)" + Regex.Escape(path) + @" \([^)]*\): (.*)$", RegexOptions.Multiline);
-            return m.Success ? m.Groups[2].Value : null;
-        }
-
-        static JsonObject Saved(HostRun host)
-        {
-            return JsonNode.Parse(File.ReadAllText(Path.Combine(host.Prefs, "PlayerPrefs.json"))).AsObject();
-        }
 
         /// <summary>
         /// Level 1 laid out by the test: the types (level table letters) and colours (A–E), the top
@@ -120,7 +110,7 @@ namespace Game.Tests
                 for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(screen, "Stars/Star" + i + "/star" + i));
                 for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(screen, "Star0" + i));
                 Assert.Equal("hud_jindu10", Shown(screen, "jindutiao"));
-                JsonObject saved = Saved(host);
+                JsonObject saved = host.Saved();
                 Assert.Equal(3, (int)saved["Levelstar1"]);
                 Assert.Equal(score, (int)saved["LevelScore1"]);
                 Assert.Equal(score, (int)saved["HighScoreW1L1"]);
@@ -183,7 +173,7 @@ namespace Game.Tests
                 screen = game.Send("click dlgContinue/Buttoncontinue;wait 1;screen");
                 Assert.Null(Shown(screen, "dlgContinue/Lablecontinu"));
                 Assert.Equal("5", Shown(screen, "turnText"));
-                Assert.Equal(0, (int)Saved(host)["PropTools18"]);
+                Assert.Equal(0, (int)host.Saved()["PropTools18"]);
             }
             using (HostRun host = MapTests.Player())
             using (var game = Laid(host, types, colours, 1))

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace Game.Tests
 {
@@ -45,6 +48,25 @@ namespace Game.Tests
             string rest = output.Substring(i + 9);
             int j = rest.IndexOf("> ", StringComparison.Ordinal);
             return j < 0 ? rest : rest.Substring(0, j);
+        }
+
+        /// <summary>What each `screen` in the output printed, in order.</summary>
+        public static string[] Screens(string output)
+        {
+            return output.Split("> screen\n").Skip(1).Select(p => p.IndexOf("\n> ", StringComparison.Ordinal) is int end && end >= 0 ? p.Substring(0, end + 1) : p).ToArray();
+        }
+
+        /// <summary>The text or sprite that the screen shows on the object whose path ends with <paramref name="path"/>.</summary>
+        public static string Shown(string screen, string path)
+        {
+            Match m = Regex.Match(screen, "(^|/)" + Regex.Escape(path) + @" \([^)]*\): (.*)$", RegexOptions.Multiline);
+            return m.Success ? m.Groups[2].Value : null;
+        }
+
+        /// <summary>The player's saved PlayerPrefs.</summary>
+        public JsonObject Saved()
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(Prefs, "PlayerPrefs.json"))).AsObject();
         }
 
         public void Dispose() { if (Directory.Exists(Prefs)) Directory.Delete(Prefs, true); }

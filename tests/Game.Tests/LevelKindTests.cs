@@ -8,6 +8,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
@@ -23,23 +24,6 @@ namespace Game.Tests
         static (string, int)[] Won(int levels, params (string, int)[] more)
         {
             return Enumerable.Range(1, levels).Select(l => ("Levelstar" + l, 3)).Concat(more).ToArray();
-        }
-
-        static string[] Screens(string output)
-        {
-            return output.Split("> screen\n").Skip(1).Select(p => p.IndexOf("\n> ", StringComparison.Ordinal) is int end && end >= 0 ? p.Substring(0, end + 1) : p).ToArray();
-        }
-
-        /// <summary>The text or sprite that the screen shows on the object whose path ends with <paramref name="path"/>.</summary>
-        static string Shown(string screen, string path)
-        {
-            Match m = Regex.Match(screen, "(^|/)" + Regex.Escape(path) + @" \([^)]*\): (.*)$", RegexOptions.Multiline);
-            return m.Success ? m.Groups[2].Value : null;
-        }
-
-        static JsonObject Saved(HostRun host)
-        {
-            return JsonNode.Parse(File.ReadAllText(Path.Combine(host.Prefs, "PlayerPrefs.json"))).AsObject();
         }
 
         [Fact]
@@ -192,7 +176,7 @@ namespace Game.Tests
                 game.Send(board.Swap() + ";wait 8");
                 Assert.DoesNotContain(new Board(game.Screen()).Colour, c => c.Value != "Black");
                 Assert.Contains("Game Win", game.Log);
-                Assert.Equal(1, (int)Saved(host)["tutorijalActivity1"]);
+                Assert.Equal(1, (int)host.Saved()["tutorijalActivity1"]);
             }
 
             using (HostRun host = MapTests.Player(Won(1)))
@@ -341,7 +325,7 @@ namespace Game.Tests
                 var board = new Board(s[1]);
                 Assert.Single(board.Type, t => t.Value == "Bomb");
                 Assert.Single(board.Type, t => t.Value == "SpecialHorizontal" || t.Value == "SpecialVertical");
-                Assert.Equal(1000 - 48 - 64 - 80, (int)Saved(host)["PropTools9"]);
+                Assert.Equal(1000 - 48 - 64 - 80, (int)host.Saved()["PropTools9"]);
             }
         }
 
@@ -380,7 +364,7 @@ namespace Game.Tests
             {
                 string[] s = Screens(host.Run(Map + "click nivo01;wait 2;click ButtonStart;wait 10;click ButtonProperSkill;wait 8;screen"));
                 Assert.Equal("Taurus skill!", Shown(s[0], "skillLabel"));
-                Assert.Equal(0, (int)Saved(host)["PropTools19"]);
+                Assert.Equal(0, (int)host.Saved()["PropTools19"]);
             }
         }
 
@@ -451,7 +435,7 @@ namespace Game.Tests
                     }
                     game.Send("wait 10");
                 }
-                Assert.Equal(1, (int)Saved(host)["tutorijalNivo1"]);
+                Assert.Equal(1, (int)host.Saved()["tutorijalNivo1"]);
                 string again = HostRun.LastScreen(host.Run(Map + "click nivo01;wait 2;click ButtonStart;wait 10;screen"));
                 Assert.Null(Shown(again, "yindaomubiao"));
                 Assert.Equal("20", Shown(again, "turnText"));

@@ -9,6 +9,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using FenvoBex;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
@@ -115,7 +116,7 @@ namespace Game.Tests
                     Assert.Contains(Exchange + "01/Button_exchange/Background01 (0, 0): hui", screens[1]);
                     Assert.DoesNotContain("ButtonExchange/Sprite_exPrompt", screens[1]);
                 }
-                JsonObject prefs = Prefs(host);
+                JsonObject prefs = host.Saved();
                 Assert.Equal(0, (int)prefs["PropTools20"]);
                 Assert.Equal(1, (int)prefs["PropTools1"]);
             }
@@ -145,8 +146,8 @@ namespace Game.Tests
                 Assert.Contains(Card + "2/Spritewen (0, 0): wenhao", screens[2]);
                 Assert.Contains("list/Label (0, 0): Pick again for 10 gems", screens[2]);
                 Assert.Equal(1, Count(server.Output, "recv 312 "));
-                Assert.Equal(1400, (int)Prefs(host)["PropTools9"]);
-                Assert.Equal(100 - 5 + 2, (int)Prefs(host)["PropTools10"]);
+                Assert.Equal(1400, (int)host.Saved()["PropTools9"]);
+                Assert.Equal(100 - 5 + 2, (int)host.Saved()["PropTools10"]);
                 // The server took the 5 gems and was told of the 2 won: the next start has them so.
                 Assert.Contains(Gems + (100 - 5 + 2) + "\n", HostRun.LastScreen(host.Run(Again + "screen")));
 
@@ -158,7 +159,7 @@ namespace Game.Tests
                 Assert.Contains(Card + "1/Sprite-item0 (0, 0): item10", screens[1]);
                 for (int i = 2; i < 6; i++) Assert.Contains(Card + i + "/Sprite-qipao (0, 0): qipao", screens[1]);
                 Assert.DoesNotContain("Spritewen", screens[1]);
-                JsonObject prefs = Prefs(other);
+                JsonObject prefs = other.Saved();
                 Assert.Equal(1400, (int)prefs["PropTools9"]);
                 Assert.Equal(102, (int)prefs["PropTools10"]);
             }
@@ -186,7 +187,7 @@ namespace Game.Tests
                 Assert.Contains("ButtonItem02/text (0, 0): 1", screens[2]);
                 Assert.Contains("ButtonItem01/text (0, 0): 1", screens[3]);
                 Assert.Equal(2, Count(server.Output, "recv 312 "));
-                JsonObject prefs = Prefs(host);
+                JsonObject prefs = host.Saved();
                 Assert.Equal(90, (int)prefs["PropTools10"]);
                 Assert.Equal(1, (int)prefs["PropTools1"]);
                 Assert.Equal(1, (int)prefs["PropTools2"]);
@@ -210,16 +211,6 @@ namespace Game.Tests
         }
 
         static int Count(string text, string what) { return text.Split(what).Length - 1; }
-
-        static JsonObject Prefs(HostRun host)
-        {
-            return JsonNode.Parse(File.ReadAllText(Path.Combine(host.Prefs, "PlayerPrefs.json"))).AsObject();
-        }
-
-        static string[] Screens(string output)
-        {
-            return output.Split("> screen\n").Skip(1).Select(p => p.IndexOf("> ", StringComparison.Ordinal) is int end && end >= 0 ? p.Substring(0, end) : p).ToArray();
-        }
 
         /// <summary>
         /// What the board sends after n level wins that each drop a fragment: a login, then one

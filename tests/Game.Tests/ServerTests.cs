@@ -10,6 +10,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
@@ -87,7 +88,7 @@ namespace Game.Tests
                 string first = HostRun.LastScreen(host.Run(NewPlayer + "click ButtonMail;wait 1;click " + Mail + "box01/Button-jieshou;wait 2;screen"));
                 Assert.Contains("nivo01 (0, 0): b2", first);
                 Assert.Contains(Gems + "120\n", first);
-                JsonObject prefs = Prefs(host);
+                JsonObject prefs = host.Saved();
                 Assert.Equal("10001", (string)prefs["guid"]);
                 Assert.Equal("player10001", (string)prefs["accoun"]);
                 Assert.Equal(2, (int)prefs["PropTools1"]);
@@ -102,7 +103,7 @@ namespace Game.Tests
                 string second = HostRun.LastScreen(device.Run(Again + "screen"));
                 Assert.Contains("nivo01 (0, 0): b2", second);
                 Assert.Contains(Gems + "120\n", second);
-                prefs = Prefs(device);
+                prefs = device.Saved();
                 Assert.Equal("10001", (string)prefs["guid"]);
                 Assert.Equal(2, (int)prefs["PropTools1"]);
             }
@@ -150,7 +151,7 @@ namespace Game.Tests
                 Assert.Contains("dlgBox/Panel/Label (0, 0): Purchase successful!", screens[1]);
                 Assert.Contains(Gems + "90\n", screens[1]);
                 Assert.Contains("dlgShop/Panel/TopShop/Baoshi/ButtonBaoshi01/Label (0, 0): 90", screens[1]);
-                Assert.Equal(1, (int)Prefs(host)["PropTools1"]);
+                Assert.Equal(1, (int)host.Saved()["PropTools1"]);
 
                 Assert.Contains("dlgShop/Panel/money/Button05 (0, 0): [button]", screens[2]);
                 Assert.Contains("dlgBox/Panel/Label (0, 0): Purchase failed.", screens[2]);
@@ -267,7 +268,7 @@ namespace Game.Tests
 
                 // The last start was two days ago: Player.ClearDay starts a new day's gifts.
                 string file = Path.Combine(host.Prefs, "PlayerPrefs.json");
-                JsonObject prefs = Prefs(host);
+                JsonObject prefs = host.Saved();
                 prefs["LastLoginTime"] = DateTime.Now.AddDays(-2).ToString();
                 File.WriteAllText(file, prefs.ToJsonString());
                 string next = HostRun.LastScreen(host.Run(Again + "click ButtonTop;wait 1.5;screen"));
@@ -299,23 +300,6 @@ namespace Game.Tests
                 Assert.DoesNotContain("Max", screens[2]);
                 Assert.DoesNotContain(Top + "LabelName (0, -200)", screens[2]);
             }
-        }
-
-        static JsonObject Prefs(HostRun host)
-        {
-            return JsonNode.Parse(File.ReadAllText(Path.Combine(host.Prefs, "PlayerPrefs.json"))).AsObject();
-        }
-
-        /// <summary>What each `screen` in the output printed, in order.</summary>
-        static string[] Screens(string output)
-        {
-            var screens = new List<string>();
-            foreach (string part in output.Split("> screen\n").Skip(1))
-            {
-                int end = part.IndexOf("> ", StringComparison.Ordinal);
-                screens.Add(end < 0 ? part : part.Substring(0, end));
-            }
-            return screens.ToArray();
         }
 
         /// <summary>
