@@ -78,6 +78,16 @@ public class DlgExchange : MonoBehaviour
     {
         FenvoBex.Packet_Item_Store_SC rec = new FenvoBex.Packet_Item_Store_SC();
         rec.ByteToPacket(pData);
+        // Size counts only offers with m_IsShow equal to 2, and it also decides how many slots get
+        // filled below.
+        int Size = rec.m_dataNum;
+        for (int i = 0; i < rec.m_dataNum; i++)
+        {
+            if (rec.m_itemStore[i].m_IsShow != 2)
+            {
+                Size--;
+            }
+        }
         // Offers are placed by expend type, not by arrival order: type 20 goes to index 0 and type
         // 31 to index 11. Other types are dropped, and a later offer of the same type replaces an
         // earlier one.
@@ -100,8 +110,9 @@ public class DlgExchange : MonoBehaviour
             m_ChangeObj[i].Show(false);
         }
 
-        // A slot whose expend type the list has no offer for stays empty (null) and hidden.
-        for (int i = 0; i < ChangeObjCount && i < m_itemStore.Length; i++)
+        // Slots 0 to Size-1 are shown with whatever sits at those indexes, so this relies on the
+        // shown offers using the lowest expend types in sequence; an empty index stays hidden.
+        for (int i = 0; i < Size; i++)
         {
             if (m_itemStore[i] != null)
                 m_ChangeObj[i].SetData(m_itemStore[i]);

@@ -46,6 +46,11 @@ public class DlgWin : MonoBehaviour {
 		m_SuipianLabel = transform.Find("Panel/item0/Label-num0").GetComponent<UILabel>();
 	}
 
+	void Start()
+	{
+		gameObject.SetActive(false);
+	}
+	
 	public void ResetItem()
 	{
 		m_SelItemCount = 0;
@@ -304,9 +309,9 @@ public class DlgWin : MonoBehaviour {
 		{
 			if(IsShow())
 			{
+				// Hiding only plays the close animations. The object stays active here.
 				transform.Find("Panel").animation.Play("tanchuang_guanbi");
 				transform.Find("PanelBack").animation.Play("tanchuang_backguan");
-				gameObject.SetActive(false);
 			}
 		}
 	}

@@ -446,6 +446,8 @@ public partial class InGameManager : MonoBehaviour
 		brojLopticaKojeSeKrecu.Add(gemScript);
 		brojLopticaKojeSeKrecu.Add(gemScript5);
 		selektovanaLoptica = new Vector2(-1f, -1f);
+		// Input comes back after the bounce-back animation; the delay is brzinaPada * 240 seconds.
+		Invoke("DozvoliPotez", brzinaPada * 4f * 60f);
 		return false;
 	}
 

@@ -477,6 +477,7 @@ public partial class InGameManager : MonoBehaviour {
 
     public void DoButtonEnd() {
         paused = false;
+        base.Invoke("HideEndContinue", 1f);
     }
 
     /// <summary>

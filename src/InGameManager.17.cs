@@ -302,9 +302,9 @@ public partial class InGameManager : MonoBehaviour
 						}
 						else
 						{
-							// rocketEndMove latches, so the event fires once per settled board.
-							// With a non-zero rocketRate the search flags are cleared and moves
-							// come back on the next settled frame.
+							// rocketEndMove latches, so the event and the delayed EndOfmoveRocket
+							// fire once per settled board. With a non-zero rocketRate, moves stay
+							// blocked and the search flags are cleared until that call.
 							if (InGameManager.EndOfMoveRocket != null && !this.rocketEndMove)
 							{
 								InGameManager.EndOfMoveRocket(null, null);
@@ -314,6 +314,7 @@ public partial class InGameManager : MonoBehaviour
 								this.rocketEndMove = true;
 								if (this.rocketRate != 0f)
 								{
+									base.Invoke("EndOfmoveRocket", 0.3f);
 									this.checkForMoves = false;
 									this.proveriLance = false;
 									InGameManager.readyToFall = false;
@@ -666,6 +667,8 @@ public partial class InGameManager : MonoBehaviour
 			{
 				this.eff_xichenqi.particleSystem.Stop();
 			}
+			// DodajUTeglu fires 1.35 s after arrival, whatever else happens after this point.
+			this.Invoke("DodajUTeglu", 1.35f);
 			this.collectCandy[_colloct].GetCollect().animation.Play("guanzi_qi");
 			this.obj_Collect.transform.FindChild("obj_guanzi").animation.Play();
 			if (this.tipNivoa != GameTypes.ActivityRocket)
@@ -741,6 +744,7 @@ public partial class InGameManager : MonoBehaviour
 			{
 				yield return null;
 			}
+			this.Invoke("DodajUTeglu", 1.35f);
 			this.collectCandy[_colloct].GetCollect().animation.Play("guanzi_qi");
 			this.obj_Collect.transform.FindChild("obj_guanzi").animation.Play();
 			// For the bring-down path the goal shows bringDownNumber rather than subtracting one.

@@ -789,6 +789,7 @@ public partial class InGameManager : MonoBehaviour
 		turnSoFar = GameObject.Find("turnText").GetComponent<UILabel>();
 		scoreCapSoFar = scoreCapText.GetComponent<UILabel>();
 		scoreSoFar = GameObject.Find("scoreText").GetComponent<UILabel>();
+		scoreSoFar.gameObject.SetActive(false);
 		brojLopticaKojeSeKrecu = new List<GemScript>();
 		proveriRupe = false;
 		proveriLance = false;

@@ -47,6 +47,7 @@ public partial class InGameManager : MonoBehaviour
 		girl_act.AnimationName="zhanli";
 		girl_act.Reset ();
 		effect_girlWin.gameObject.SetActive (false);
+		scoreSoFar.gameObject.SetActive (false);
 		Spritemubiao.SetActive (false);
 		UpdateScoreRate ();
 		obj_xichengqi.SetActive (false);

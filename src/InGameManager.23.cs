@@ -52,11 +52,41 @@ public partial class InGameManager : MonoBehaviour
 		return iterator;
 	}
 
-	private IEnumerator OznaciCharmeleon()
+	/// <summary>
+	/// Gives moves back after the bounce-back of a swap that made no match.
+	/// </summary>
+	private void DozvoliPotez()
 	{
-		InGameManager.OznaciCharmeleon_c__Iterator1A iterator = new InGameManager.OznaciCharmeleon_c__Iterator1A();
-		iterator.f__this = this;
-		return iterator;
+		InGameManager.potezDozvoljen = true;
+	}
+
+	/// <summary>
+	/// Hides the continue offer, a second after DoButtonEnd.
+	/// </summary>
+	private void HideEndContinue()
+	{
+		this.dlgContinue.SetActive(false);
+	}
+
+	/// <summary>
+	/// Ends the wait after the rockets' climb: the move and chain searches and the fall that the
+	/// end of the move cleared run again on the board the climb left.
+	/// </summary>
+	private void EndOfmoveRocket()
+	{
+		this.checkForMoves = true;
+		this.proveriLance = true;
+		InGameManager.readyToFall = true;
+	}
+
+	/// <summary>
+	/// The collected piece is in the jar: the absorb effects that BEZI started stop.
+	/// </summary>
+	private void DodajUTeglu()
+	{
+		this.eff_xishouguangci.Stop();
+		this.eff_zhongjianliang.Stop();
+		this.eff_xishouguangquan.Stop();
 	}
 
 	/// <summary>

@@ -298,7 +298,9 @@ public class elPacket_MailDel_Message : elGameMessage {
 		DlgBox dlgBox = GameObject.Find ("Root").GetComponent<LevelSelectionScript> ().dlgBox;
 		if (del.m_result == 0) {
 			dlgBox.Show (true, LanguageManager.maildesuc, null, null, true, true, 0);
-			
+			Packet_Mail_List_CS mailList = new Packet_Mail_List_CS();
+			mailList.m_guid = elSingleton<Player>.Instance.GetGuid();
+			elSingleton<elNetManager>.Instance.Send(mailList.PacketToByte (), false);
 		} else {
 			dlgBox.Show (true, LanguageManager.maildefail, null, null, true, true, 0);
 		}

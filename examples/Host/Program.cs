@@ -27,7 +27,7 @@ static class Program
                 case "click": Send(a[1], "OnClick", null); break;
                 case "press": Send(a[1], "OnPress", true); break;
                 case "release": Send(a[1], "OnPress", false); break;
-                case "type": Target(a[1]).GetComponent<UIInput>().value = string.Join(" ", a.Skip(2)); break;
+                case "type": Target(a[1])?.GetComponent<UIInput>().value = string.Join(" ", a.Skip(2)); break;
                 case "key": Input.KeyUp(KeyCode.Escape); break;
                 case "drag": Drag(a.Skip(1).Select(float.Parse).ToArray()); break;
                 case "wait": Frames((int)Math.Round(float.Parse(a[1]) / Step)); continue;
@@ -39,6 +39,7 @@ static class Program
             }
             Frames(1);
         }
+        Engine.Quit();
         return 0;
     }
 

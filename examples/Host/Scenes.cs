@@ -30,6 +30,7 @@ static partial class Scenes
     {
         Button("dlgBegin/panel/newPanel/ButtonTouch", root, "DoPlayGame");
         Button("dlgChoose/panel/ButtonOK", root, "DoCreatePlayGame");
+        GameObject.Find("dlgChoose/panel/Input").AddComponent<UIInput>();   // the name field
         root.AddComponent<StartScreenScript>();
     }
 
@@ -124,7 +125,7 @@ static partial class Scenes
         gm.D_ActivityWorldCount = new[] { 2 };
         gm.D_EveryDayCount = new[] { 3, 3 };
         gm.D_ItemUseLock = new int[32];
-        gm.D_TiliMoney = new[] { 5, 10, 20 };
+        gm.D_TiliMoney = new[] { 5, 10, 5 };   // buttons 1 and 3 both buy item 11
         gm.D_HeadName = new[] { "aries", "libra", "leo", "sagittarius", "gemini", "aquarius", "scorpio", "virgo", "taurus", "cancer", "capricorn", "pisces" }.Select(s => "head_" + s).ToArray();
         gm.D_StartsPrise = new[] { 6, 12, 18 };
         gm.D_StartsPriseItem = new[] { 9, 10, 19 };

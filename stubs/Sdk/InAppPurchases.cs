@@ -1,8 +1,7 @@
 // Stand-in for the Android in-app billing plug-in (InAppPurchasesSystem,
 // InAppPurchasesSystem_Android). There is no store here: a purchase is answered as the device's
 // plug-in answers a cancelled or failed one, by the message OnPurchaseFail(productId) sent to the
-// shop dialog "dlgShop". Only a test may set AnswerPaid, so that purchases answer
-// OnPurchaseSuccess(productId) instead.
+// shop dialog "dlgShop".
 using UnityEngine;
 
 public class InAppPurchasesSystem
@@ -27,13 +26,10 @@ public class InAppPurchasesSystem_Android
 		get { return instance; }
 	}
 
-	// For tests only: whether the pretend store reports purchases as paid. False by default.
-	public static bool AnswerPaid;
-
 	public void PurchaseProduct(InAppPurchase product)
 	{
 		string productId = ((int)product).ToString();
-		string answer = AnswerPaid ? "OnPurchaseSuccess" : "OnPurchaseFail";
+		string answer = "OnPurchaseFail";
 		Debug.Log("InAppPurchasesSystem_Android.PurchaseProduct " + productId + ": " + answer);
 		GameObject shop = GameObject.Find(ShopObject);
 		if (shop)

@@ -332,6 +332,13 @@ namespace UnityEngine
             return best;
         }
 
+        /// <summary>The player leaves the game, as on a phone: OnApplicationPause(true), then OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour mb in Behaviours().ToArray()) Call(mb, "OnApplicationPause", true, false);
+            foreach (MonoBehaviour mb in Behaviours().ToArray()) Call(mb, "OnApplicationQuit", null, false);
+        }
+
         /// <summary>Forgets every object and timer (a new run in the same process, e.g. a test).</summary>
         public static void Reset()
         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 engine (UnityEngine): GameObject, Component, Behaviour, Transform.
 // What the scene or a prefab would hold is not written: Find of a missing name and GetComponent of a
-// missing component give a blank one (see DESIGN.md).
+// missing component give a blank one.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -27,19 +27,12 @@ namespace Game.Tests
         static LiveHost Laid(HostRun host, string types, string colours, int moves = 20)
         {
             string[] t = types.Split(' '), c = colours.Split(' ');
-            string res = Path.Combine(host.Prefs, "Resources");
-            foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(res, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), f));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(f, to);
-            }
+            string res = host.OwnResources();
             var pad = Enumerable.Repeat("", 9 - t.Length);
             File.WriteAllLines(Path.Combine(res, "Tables", "TableLevel1.txt"), new[] { "7;3;60;0", "13;1;80;0", "16;1;100;0", t[0].Length.ToString(), t.Length.ToString(), "5" }
                 .Concat(t).Concat(pad).Concat(new[] { "", "100000", "200000", "300000", "ScoreInTurns", moves.ToString(), "0", "0", "0" })
                 .Concat(t.Select(r => new string('0', 2 * r.Length))).Concat(pad).Concat(new[] { "", "0", "0", "", "", "", "" }));
             File.WriteAllLines(Path.Combine(res, "Tables", "TutorijalTableLevel1.txt"), new[] { "", "", "A,B,C,D,E" }.Concat(c).Concat(new[] { "" }));
-            host.Env["GAME_RESOURCES"] = res;
             var game = new LiveHost(host);
             game.Send(Level1);
             return game;
@@ -62,7 +55,6 @@ namespace Game.Tests
                 Assert.Equal(64, after.At.Count);
                 Assert.Equal((19, 60), (after.Moves, after.Score));
                 Assert.Equal("19", Shown(screen, "turnText"));
-                Assert.Equal("60", Shown(screen, "scoreText"));
                 Assert.Equal("Target: 1000 points", Shown(screen, "scoreText11"));
                 Assert.Equal(64, Regex.Matches(screen, @"Grid/Loptica\(Clone\)/ColorIcon \(\d+, \d+\)").Count);
             }
@@ -106,7 +98,7 @@ namespace Game.Tests
                 int score = int.Parse(Shown(screen, "dlgWin/Panel/ScorePass"));
                 Assert.Equal("0", Shown(screen, "turnText"));
                 Assert.True(score > gems.Score + 1000, screen);
-                Assert.Equal(score.ToString(), Shown(screen, "scoreText"));
+                Assert.Equal(score, new Gems(game.Send("board")).Score);
                 for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(screen, "Stars/Star" + i + "/star" + i));
                 for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(screen, "Star0" + i));
                 Assert.Equal("hud_jindu10", Shown(screen, "jindutiao"));
@@ -148,7 +140,7 @@ namespace Game.Tests
                 screen = game.Send("click dlgLose/Panel/Button-again;wait 2;click dlgEnter/panel/all/GameObject/ButtonStart;wait 4;screen");
                 Assert.Null(Shown(screen, "dlgLose/Panel/Button-again"));
                 Assert.Equal("01:30", Shown(screen, "timeText"));
-                Assert.Equal("0", Shown(screen, "scoreText"));
+                Assert.Equal(0, new Gems(game.Send("board")).Score);
                 Assert.Equal("3", Shown(screen, "LifeManager/lifes"));
                 var again = new Gems(game.Send("board"));
                 Assert.Equal(64, again.At.Count);

@@ -63,6 +63,20 @@ namespace Game.Tests
             return m.Success ? m.Groups[2].Value : null;
         }
 
+        /// <summary>A copy of the shipped Resources in the player's folder, which the host reads from then on.</summary>
+        public string OwnResources()
+        {
+            string res = Path.Combine(Prefs, "Resources"), from = Path.Combine(AppContext.BaseDirectory, "Resources");
+            foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(res, Path.GetRelativePath(from, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to);
+            }
+            Env["GAME_RESOURCES"] = res;
+            return res;
+        }
+
         /// <summary>The player's saved PlayerPrefs.</summary>
         public JsonObject Saved()
         {

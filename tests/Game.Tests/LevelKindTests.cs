@@ -130,6 +130,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Level7WonShowsItsWinDialog_ItsStarsOnTheMap()
+        {
+            using (HostRun host = MapTests.Player(Won(6)))
+            {
+                // Level 7's table with its targets lowered and no killer bombs, so that a few swaps win it.
+                string table = Path.Combine(host.OwnResources(), "Tables", "TableLevel7.txt");
+                string[] lines = File.ReadAllLines(table);
+                lines[16] = "100"; lines[17] = "150"; lines[18] = "200"; lines[22] = "0";
+                File.WriteAllLines(table, lines);
+                using (var game = new LiveHost(host))
+                {
+                    game.Send(Map + "click nivo07;wait 2;click ButtonStart;wait 10");
+                    string screen = game.Screen();
+                    for (int i = 0; i < 10 && !game.Log.Contains("Game Win"); i++)
+                    {
+                        game.Send(new Board(screen).Swap() + ";wait 4");
+                        screen = game.Screen();
+                    }
+                    for (int i = 0; i < 12 && Shown(screen, "dlgWin/Panel/ScorePass") == null; i++) screen = game.Send("wait 5;screen");
+                    Assert.NotNull(Shown(screen, "dlgWin/Panel/ScorePass"));
+                    string map = game.Send("click dlgWin/Panel/Normal/Button-next;wait 10;screen");
+                    for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(map, "nivo07/Show0" + i));
+                }
+            }
+        }
+
+        [Fact]
         public void KillerBombsAndChameleonsFallAtTheTablesRates_ABombCountsTheMovesDownAndLosesTheLevelAtZero_AChameleonChangesColourInPlace()
         {
             using (HostRun host = MapTests.Player(Won(6)))
@@ -237,7 +264,7 @@ namespace Game.Tests
                 game.Send(risen.Swap() + ";wait 2");
                 screen = game.Screen();
                 Assert.InRange(new Board(screen).Colour.Count, 0, 13);
-                Assert.NotEqual("0", Shown(screen, "scoreText"));
+                Assert.Matches("score [1-9]", game.Send("board"));
                 Assert.Null(Shown(screen, "dlgLose/Panel/Button-again"));
 
                 // Once the rows reach the top, the next rise loses the level.

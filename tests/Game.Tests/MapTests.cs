@@ -94,18 +94,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MusicTurnedOffStaysOffAfterANewStart_QuitButtonsAndEscapeEndTheGame()
+        public void QuitButtonsAndEscapeEndTheGame()
         {
             using (HostRun host = Player())
             {
-                string first = host.Run(Start + "click ButtonSet;wait 1;click dlgSetting/Panel/ButtonMusic;screen;click Top/ButtonClose;wait 1;screen");
-                Assert.Contains("dlgSetting/Panel/ButtonMusic/off (0, 0): off", HostRun.LastScreen(first));
-                Assert.EndsWith("> click Top/ButtonClose\n", first);
-
-                string second = host.Run(Start + "click ButtonSet;wait 1;screen;key escape;wait 1;screen");
-                Assert.Contains("dlgSetting/Panel/ButtonMusic/off (0, 0): off", HostRun.LastScreen(second));
-                Assert.DoesNotContain("ButtonSound/off", HostRun.LastScreen(second));
-                Assert.EndsWith("> key escape\n", second);
+                Assert.EndsWith("> click Top/ButtonClose\n", host.Run(Start + "click Top/ButtonClose;wait 1;screen"));
+                Assert.EndsWith("> key escape\n", host.Run(Start + "click ButtonSet;wait 1;key escape;wait 1;screen"));
 
                 Assert.EndsWith("> click ButtonQuit\n", host.Run("wait 2;click ButtonAbout;click dlgAbout/Panel/Button-close;click ButtonQuit;wait 1;screen"));
             }

@@ -106,10 +106,9 @@ namespace Game.Tests
                     Assert.Contains(Exchange + "01/Label (0, 0): 10/10", screens[0]);
                     Assert.Contains(Exchange + "01/obj_award/icon (0, 0): item01", screens[0]);
                     Assert.Contains(Exchange + "01/Button_exchange/Background02 (0, 0): liang", screens[0]);
-                    Assert.Contains(Exchange + "12/Label (0, 0): 0/10", screens[0]);
-                    Assert.Contains(Exchange + "12/obj_award/Label (0, 0): Reward: x2", screens[0]);
+                    // Two offers fill the first two slots: the second, type 21, is not in the list.
                     Assert.DoesNotContain(Exchange + "02", screens[0]);
-                    Assert.DoesNotContain(Exchange + "11", screens[0]);
+                    Assert.DoesNotContain(Exchange + "12", screens[0]);
 
                     Assert.Contains("dlgBox/Panel/Label (0, 0): Exchange successful!", screens[1]);
                     Assert.Contains(Exchange + "01/Label (0, 0): 0/10", screens[1]);

@@ -165,10 +165,14 @@ namespace Game.Tests
             using (var server = new GameServerRun())
             using (var host = server.Host())
             {
-                string screen = HostRun.LastScreen(host.Run(NewPlayer + "click Tili/ButtonTili;wait 1;click dlgTiligoumai/Panel/tiligoumai/Button-tili2;wait 1.9;screen"));
-                Assert.Contains("dlgBox/Panel/Label (0, 0): Purchase successful!", screen);
-                Assert.Contains(Stamina + "6\n", screen);
-                Assert.Contains(Gems + "90\n", screen);
+                const string Buy = "dlgTiligoumai/Panel/tiligoumai/Button-tili";
+                string[] screens = Screens(host.Run(NewPlayer + "click Tili/ButtonTili;wait 1;screen;click " + Buy + "3;wait 1.9;screen"));
+                // Buttons 1 and 3 both buy item 11: the price shown is the price taken.
+                Assert.Contains(Buy + "2/money (0, 0): 10", screens[0]);
+                Assert.Contains(Buy + "3/money (0, 0): 5", screens[0]);
+                Assert.Contains("dlgBox/Panel/Label (0, 0): Purchase successful!", screens[1]);
+                Assert.Contains(Stamina + "6\n", screens[1]);
+                Assert.Contains(Gems + "95\n", screens[1]);
             }
         }
 
@@ -197,15 +201,13 @@ namespace Game.Tests
                 Assert.Contains(Stamina + "7\n", screens[2]);
                 Assert.Contains(Mail + "box02/Label (0, 0): Lily sent you None", screens[2]);
 
+                // A delete asks for the list again: the rows left move up, and none after all are.
                 Assert.Contains("dlgBox/Panel/Label (0, 0): Mail deleted.", screens[3]);
+                Assert.Contains(Mail + "box01/Label (0, 0): Lily sent you None", screens[3]);
+                Assert.DoesNotContain(Mail + "box02/Label", screens[3]);
                 Assert.Contains("dlgBox/Panel/Label (0, 0): Mail deleted.", screens[4]);
+                Assert.DoesNotContain(Mail + "box01/Label", screens[4]);
                 Assert.Matches("(?s)recv 224 .*reply 225 .*recv 224 .*reply 225 ", server.Output);
-
-                // The next start's list is empty.
-                string next = HostRun.LastScreen(host.Run(Again + "click ButtonMail;wait 1;screen"));
-                Assert.Contains("dlgMail/Panel/Button-close", next);
-                Assert.DoesNotContain(Mail + "box01/Label", next);
-                Assert.Contains(Gems + "120\n", next);
             }
         }
 

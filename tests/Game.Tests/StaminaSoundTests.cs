@@ -15,7 +15,7 @@ namespace Game.Tests
         const string PlayLevel1 = "click nivo01;wait 2;click ButtonStart;wait 8;";
 
         [Fact]
-        public void ALevelCostsOneStamina_TheCountdownRunsInGameTime_TimeAwayBringsItBack()
+        public void ALevelCostsOneStamina_TheCountdownRunsInGameTime_LeftMidWayItCostsOneMore_TimeAwayBringsItBack()
         {
             using (var host = new HostRun())
             {
@@ -25,8 +25,9 @@ namespace Game.Tests
                 Assert.Equal(10, Timer(before) - Timer(after));
                 Assert.Contains("DCLevels.begin 1,1", host.Log);   // the analytics stand-in's record of the level
 
+                // The game was left in the level: the next start charges the life it owes.
                 string again = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
-                Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 4", again);
+                Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 3", again);
 
                 // 31 minutes pass on the device before the next start: LifeManager's saved moment of
                 // full stamina ("year"… "seconds", counted on from the clock by game time, which the
