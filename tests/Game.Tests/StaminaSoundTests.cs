@@ -29,12 +29,12 @@ namespace Game.Tests
                 string again = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
                 Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 3", again);
 
-                // 31 minutes pass on the device before the next start: LifeManager's saved moment of
-                // full stamina ("year"… "seconds", counted on from the clock by game time, which the
-                // host runs faster than the clock) is then that much nearer, here past.
+                // 61 minutes (two lives) pass on the device before the next start: LifeManager's saved
+                // moment of full stamina ("year"… "seconds", counted on from the clock by game time,
+                // which the host runs faster than the clock) is then that much nearer, here past.
                 string file = Path.Combine(host.Prefs, "PlayerPrefs.json");
                 JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-                DateTime full = new DateTime((int)prefs["year"], (int)prefs["month"], (int)prefs["day"], (int)prefs["hours"], (int)prefs["minutes"], (int)prefs["seconds"]).AddMinutes(-31);
+                DateTime full = new DateTime((int)prefs["year"], (int)prefs["month"], (int)prefs["day"], (int)prefs["hours"], (int)prefs["minutes"], (int)prefs["seconds"]).AddMinutes(-61);
                 prefs["year"] = full.Year; prefs["month"] = full.Month; prefs["day"] = full.Day;
                 prefs["hours"] = full.Hour; prefs["minutes"] = full.Minute; prefs["seconds"] = full.Second;
                 File.WriteAllText(file, prefs.ToJsonString());
