@@ -111,7 +111,7 @@ public class DlgExchange : MonoBehaviour
         }
 
         // Slots 0 to Size-1 are shown with whatever sits at those indexes, so this relies on the
-        // shown offers using the lowest expend types in sequence; an empty index stays hidden.
+        // shown offers using the lowest expend types in sequence.
         for (int i = 0; i < Size; i++)
         {
             if (m_itemStore[i] != null)
