@@ -309,9 +309,9 @@ public class DlgWin : MonoBehaviour {
 		{
 			if(IsShow())
 			{
-				// Hiding only plays the close animations. The object stays active here.
 				transform.Find("Panel").animation.Play("tanchuang_guanbi");
 				transform.Find("PanelBack").animation.Play("tanchuang_backguan");
+				gameObject.SetActive(false);
 			}
 		}
 	}

@@ -21,9 +21,12 @@ static partial class Scenes
             case "Mapscena": Dialog<DlgMail>("dlgMail").UICount = 5; Dialog<DlgExchange>("dlgExchange").ChangeObjCount = 12; Map(root); MailButtons(); RewardArt(); break;
             case "GameScene": Game(root); WinLose(); break;
         }
-        foreach (GameObject d in dialogs) d.SetActive(true);
-        dialogs.Clear();
+        // The win dialog wakes after the scene's script, whose Awake closes only an open one: DlgWin's
+        // own Start closes it on the first frame.
+        foreach (GameObject d in dialogs) d.SetActive(d.name != "dlgWin");
         root.SetActive(true);
+        foreach (GameObject d in dialogs) if (d.name == "dlgWin") d.SetActive(true);
+        dialogs.Clear();
     }
 
     static void Begin(GameObject root)
