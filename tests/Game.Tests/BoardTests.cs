@@ -140,9 +140,9 @@ namespace Game.Tests
                 screen = game.Send("click dlgLose/Panel/Button-again;wait 2;click dlgEnter/panel/all/GameObject/ButtonStart;wait 4;screen");
                 Assert.Null(Shown(screen, "dlgLose/Panel/Button-again"));
                 Assert.Equal("01:30", Shown(screen, "timeText"));
-                Assert.Equal(0, new Gems(game.Send("board")).Score);
                 Assert.Equal("3", Shown(screen, "LifeManager/lifes"));
                 var again = new Gems(game.Send("board"));
+                Assert.Equal(0, again.Score);
                 Assert.Equal(64, again.At.Count);
                 Assert.NotEqual(first.At, again.At);
 

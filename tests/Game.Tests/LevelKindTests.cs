@@ -142,13 +142,7 @@ namespace Game.Tests
                 using (var game = new LiveHost(host))
                 {
                     game.Send(Map + "click nivo07;wait 2;click ButtonStart;wait 10");
-                    string screen = game.Screen();
-                    for (int i = 0; i < 10 && !game.Log.Contains("Game Win"); i++)
-                    {
-                        game.Send(new Board(screen).Swap() + ";wait 4");
-                        screen = game.Screen();
-                    }
-                    for (int i = 0; i < 12 && Shown(screen, "dlgWin/Panel/ScorePass") == null; i++) screen = game.Send("wait 5;screen");
+                    string screen = game.PlayToTheWin();
                     Assert.NotNull(Shown(screen, "dlgWin/Panel/ScorePass"));
                     string map = game.Send("click dlgWin/Panel/Normal/Button-next;wait 10;screen");
                     for (int i = 1; i <= 3; i++) Assert.Equal("xing", Shown(map, "nivo07/Show0" + i));
@@ -454,13 +448,7 @@ namespace Game.Tests
                     game.Send(Map + "click nivo01;wait 2;click ButtonStart;wait 10");
                     Assert.Equal("This is your goal. Reach it to pass the level.", Shown(game.Screen(), "yindaomubiao/tutText/TeachText"));
                     game.Send("click yindaomubiao;wait 2;click yindaobushu;wait 2");
-                    string screen = game.Screen();
-                    for (int i = 0; i < 15 && !game.Log.Contains("Game Win"); i++)
-                    {
-                        game.Send(new Board(screen).Swap() + ";wait 4");
-                        screen = game.Screen();
-                    }
-                    game.Send("wait 10");
+                    game.PlayToTheWin();
                 }
                 Assert.Equal(1, (int)host.Saved()["tutorijalNivo1"]);
                 string again = HostRun.LastScreen(host.Run(Map + "click nivo01;wait 2;click ButtonStart;wait 10;screen"));
@@ -516,6 +504,21 @@ namespace Game.Tests
         }
 
         public string Screen() { return Send("screen"); }
+
+        /// <summary>Swaps on the started level until it is won; returns the screen with the win dialog.</summary>
+        public string PlayToTheWin()
+        {
+            string screen = Screen();
+            for (int i = 0; i < 20 && !Log.Contains("Game Win"); i++)
+            {
+                Send(new Board(screen).Swap() + ";wait 4");
+                screen = Screen();
+            }
+            // The moves left play out as bonus, then the dialog opens.
+            for (int i = 0; i < 12 && !screen.Contains("dlgWin/Panel"); i++)
+                screen = Send("wait 5;screen");
+            return screen;
+        }
 
         public void Dispose()
         {

@@ -197,16 +197,7 @@ namespace Game.Tests
         static string WinLevel1(LiveHost game)
         {
             game.Send(Again + "click nivo01;wait 2;click ButtonStart;wait 10;click yindaomubiao;wait 2;click yindaobushu;wait 2");
-            string screen = game.Screen();
-            for (int i = 0; i < 20 && !game.Log.Contains("Game Win"); i++)
-            {
-                game.Send(new Board(screen).Swap() + ";wait 4");
-                screen = game.Screen();
-            }
-            // The moves left play out as bonus, then the dialog opens.
-            for (int i = 0; i < 12 && !screen.Contains("dlgWin/Panel"); i++)
-                screen = game.Send("wait 5;screen");
-            return screen;
+            return game.PlayToTheWin();
         }
 
         static int Count(string text, string what) { return text.Split(what).Length - 1; }
