@@ -7,8 +7,8 @@ using UnityEngine;
 public class CoinManager : MonoBehaviour
 {
     /// <summary>
-    /// coinsText is never assigned in this class, so the text writes in Awake and the Add and Set
-    /// methods need it to be set from somewhere else first.
+    /// coinsText is never assigned in this class, so Awake skips its text write while it is null, and
+    /// the Add and Set methods need it to be set from somewhere else first.
     /// </summary>
     private static TextMesh coinsText;
     /// <summary>
@@ -78,7 +78,10 @@ public class CoinManager : MonoBehaviour
             PlayerPrefs.SetInt("coins", coins);
             PlayerPrefs.Save();
         }
-        coinsText.text = coins.ToString();
+        if (coinsText != null)
+        {
+            coinsText.text = coins.ToString();
+        }
 
         // kintaAnim is looked up only here, so AddCoins and SetCoins fail with a null reference if
         // they run before any Awake.
