@@ -286,9 +286,9 @@ struct MailUI
 	public void SetInfo(FenvoBex.elMailInfo info)
 	{
 		m_Info = info;
-		// Several attachments show no icon or count; otherwise the first attachment is shown, even
-		// when there are none.
-		if(m_Info.m_attachCount>1)//多个item
+		// Several attachments or none show no icon or count; otherwise the single attachment is
+		// shown.
+		if(m_Info.m_attachCount!=1)//多个item
 		{
 			m_touxiang.spriteName = string.Empty;
 			m_number.text = string.Empty;
