@@ -24,6 +24,11 @@ namespace FenvoBex
 			ByteStream stream = new ByteStream();
 			Serialize(ref stream, send_size);
 			Serialize(ref stream, m_type);
+			Serialize(ref stream, (byte)(bGiveup ? 1 : 0));
+			Serialize(ref stream, tmp1);
+			Serialize(ref stream, (ushort)tmp2);
+			Serialize(ref stream, (ushort)0);
+			Serialize(ref stream, (ushort)0);
 			return stream.Data;
 		}
 
