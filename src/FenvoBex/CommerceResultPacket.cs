@@ -430,6 +430,8 @@ namespace FenvoBex
 
 		public void Serialize(ref ByteStream stream)
 		{
+			ushort name_length = (ushort)m_name.Length;
+			Serialize(ref stream, name_length);
 			Serialize(ref stream, m_name);
 			Serialize(ref stream, m_constella);
 			Serialize(ref stream, m_id);
