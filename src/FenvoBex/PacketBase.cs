@@ -127,6 +127,7 @@ namespace FenvoBex
 			catch(Exception ex)
 			{
 				UnityEngine.Debug.Log("Deserialize Exception!!! ( " + ex.ToString() + " )");
+				ret = null;
 			}
 			
 			return ret;
