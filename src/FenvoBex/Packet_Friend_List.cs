@@ -28,9 +28,9 @@ namespace FenvoBex
 			{
 		    	total_size += (ushort)(sizeof(byte));	
 		    	total_size += (ushort)(sizeof(byte));	
-				// Each id is sized as a ulong here, while the loop writes a ushort length plus the
-				// string.
-				total_size += (ushort)(na*sizeof(ulong));
+				// Each id is sized as a ushort length plus the string, matching what the loop writes.
+				for(int i=0; i<na; ++i)
+					total_size += (ushort)(sizeof(ushort) + GameManager.instance.m_halflingFriendList[i].Id.Length);
 			}
 			total_size += (ushort)(sizeof(uint));
 			
@@ -45,8 +45,8 @@ namespace FenvoBex
 			if(m_opType == 1)
 			{
 				Serialize(ref stream, m_platformType);
-				// na is an int here, not a byte.
-				Serialize(ref stream, na);
+				// na is an int, but the count is sent as a single byte.
+				Serialize(ref stream, (byte)na);
 				for(int i=0; i<na; ++i)
 				{
 				    string id = GameManager.instance.m_halflingFriendList[i].Id;
