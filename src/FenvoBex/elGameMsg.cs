@@ -595,11 +595,11 @@ namespace FenvoBex
 			}
 			else if(m_dataType == 3){
 				length = (ushort)(length + 1); // m_sceneElementNum
-				length = (ushort)(length + 8*m_sceneNum);
+				length = (ushort)(length + 8*m_sceneElementNum);
 			}
 			else if(m_dataType == 4){
 				length = (ushort)(length + 1); // m_sceneElementNum
-				length = (ushort)(length + 8*m_sceneNum);
+				length = (ushort)(length + 8*m_sceneElementNum);
 			}
 			
 			ByteStream stream = new ByteStream();
