@@ -1392,7 +1392,12 @@ public class GemScript : MonoBehaviour
 						this._root_.CollectStuff2(this);
 					}
 					this._root_.DestroyBomb2(this.polozajUmatrici);
+					if (!this.markedForDestroy)
+					{
+						InGameManager.brojLopticaKojeSeKrecu.Remove(this);
+					}
 					UnityEngine.Object.Destroy(base.gameObject);
+					this.markedForDestroy = true;
 				}
 				if (this.tipLoptice.GemType == GemTypeEnum.Bomb5)
 				{
@@ -1405,7 +1410,12 @@ public class GemScript : MonoBehaviour
 						this._root_.CollectStuff2(this);
 					}
 					this._root_.DestroyBomb5(this.polozajUmatrici);
+					if (!this.markedForDestroy)
+					{
+						InGameManager.brojLopticaKojeSeKrecu.Remove(this);
+					}
 					UnityEngine.Object.Destroy(base.gameObject);
+					this.markedForDestroy = true;
 				}
 				if (this.tipLoptice.GemType == GemTypeEnum.SpecialSuper)
 				{
@@ -3494,9 +3504,9 @@ public class GemScript : MonoBehaviour
 					this.bombChild.transform.localScale = Vector3.one;
 					if (this.bombValue != -2)
 					{
-						// This branch writes the count to a TextMesh. The other bomb branches
-						// write it to a UILabel.
-						this.myTransform.GetChild(0).GetChild(0).GetComponentInChildren<TextMesh>().text = this.bombValue.ToString();
+						// This branch writes the count to a UILabel, as the other bomb branches
+						// do.
+						this.myTransform.GetChild(0).GetChild(0).GetComponentInChildren<UILabel>().text = this.bombValue.ToString();
 					}
 				}
 				else if (this.tipLoptice.GemType == GemTypeEnum.SpecialSuper)
