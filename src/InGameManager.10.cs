@@ -140,6 +140,7 @@ public partial class InGameManager : MonoBehaviour
                             if (lopticeNaPresekuProvera >= 1000)
                             {
                                 int indexLanca = 0;
+                                bool bodoviDodati = false;
                                 for (int i = 0; i < azuriranaLista.Count; i++)
                                 {
                                     if (glavnaMatrica[(int)azuriranaLista[i].x, (int)azuriranaLista[i].y] != null && !glavnaMatrica[(int)azuriranaLista[i].x, (int)azuriranaLista[i].y].markedForDestroy)
@@ -177,6 +178,9 @@ public partial class InGameManager : MonoBehaviour
                                                 // both runs are summed and shown once, at the piece
                                                 // chosen here.
                                                 int dodaci = 0;
+                                                if (!bodoviDodati)
+                                                {
+                                                bodoviDodati = true;
                                                 foreach (Vector2 vec in azuriranaLista)
                                                 {
                                                     if (glavnaMatrica[(int)vec.x, (int)vec.y] != null && !glavnaMatrica[(int)vec.x, (int)vec.y].markedForDestroy)
@@ -208,6 +212,7 @@ public partial class InGameManager : MonoBehaviour
                                                 }
 
                                                 AddPoints(scriptaKojisePuniAsText.polozajUmatrici, dodaci, scriptaKojisePuniAsText.tipLoptice.VratiBoju(), true, true, false);
+                                                }
                                                 // Skips the removal marking below, so the piece just
                                                 // made special stays on the board.
                                                 continue;
@@ -246,6 +251,8 @@ public partial class InGameManager : MonoBehaviour
                                 // does not score them again.
                                 listaSvihLanacaMoguca.Remove(azuriranaLista);
                                 listaSvihLanacaMoguca.Remove(drugaLista);
+                                mainLoop -= (k < mainLoop) ? 2 : 1;
+                                break;
                             }
                             else if (lopticeNaPresekuProvera != -42)
                             {
@@ -347,6 +354,8 @@ public partial class InGameManager : MonoBehaviour
                                 }
                                 listaSvihLanacaMoguca.Remove(azuriranaLista);
                                 listaSvihLanacaMoguca.Remove(drugaLista);
+                                mainLoop -= (k < mainLoop) ? 2 : 1;
+                                break;
                             }
                         }
                     }
