@@ -78,7 +78,7 @@ public partial class InGameManager : MonoBehaviour
 							if (!test.vecProverena) {
 								if (test.tipLoptice.IsStone()) {
 									test.BreakStone ();						
-								} else if(test.tipLoptice.GemType==GemTypeEnum.Frozen || locator.tipLoptice.GemType==GemTypeEnum.FrozenHorizontal || locator.tipLoptice.GemType==GemTypeEnum.FrozenVertical) {
+								} else if(test.tipLoptice.GemType==GemTypeEnum.Frozen || test.tipLoptice.GemType==GemTypeEnum.FrozenHorizontal || test.tipLoptice.GemType==GemTypeEnum.FrozenVertical) {
 									test.UnFreeze();	
 								} else if(test.tipLoptice.GemType==GemTypeEnum.Mystical) {
 									test.UnMystical();
