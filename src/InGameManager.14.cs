@@ -105,6 +105,8 @@ public partial class InGameManager : MonoBehaviour
 		elSingleton<Player>.Instance.BuyProperSkill();
 	}
 
+	private bool properPressWaiting;
+
 	private void DoPressProperSkill(GameObject obj, bool state)
 	{
 		base.StartCoroutine(PressProperSkill(state));
@@ -112,16 +114,17 @@ public partial class InGameManager : MonoBehaviour
 
 	/// <summary>
 	/// A press waits 0.4 s before showing the skill hint, so a quick tap never shows it. Releasing
-	/// while ProperPress is false sets it to true instead of clearing anything.
+	/// during that wait sets ProperPress to true instead of clearing anything.
 	/// </summary>
 	private IEnumerator PressProperSkill(bool state)
 	{
 		if (state)
 		{
+			properPressWaiting = true;
 			yield return new WaitForSeconds(0.4f);
+			properPressWaiting = false;
 			// The hint only opens when no other skill or prop tool is active and the game is
-			// neither ending nor restarting. Otherwise ProperPress is cleared, so the release that
-			// follows turns it back on.
+			// neither ending nor restarting. Otherwise ProperPress is cleared.
 			if (!ProperPress && !endOfGame && !restarting && CurProperState == -1 && (int)m_PropToolsState == 0)
 			{
 				ProperPress = true;
@@ -151,7 +154,10 @@ public partial class InGameManager : MonoBehaviour
 				ProperPress = false;
 				yield break;
 			}
-			ProperPress = true;
+			if (properPressWaiting)
+			{
+				ProperPress = true;
+			}
 		}
 	}
 
