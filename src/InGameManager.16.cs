@@ -371,6 +371,9 @@ public partial class InGameManager : MonoBehaviour {
     public void DoButtonKillOne(int ToolsIdx) {
         if (shuffling || !potezDozvoljen || m_PropToolsState != PropToolsEnum.None || endOfGame) {
             if (m_PropToolsState == PropToolsEnum.KillOne) {
+                if (m_KillOneEff) {
+                    Destroy(m_KillOneEff);
+                }
                 m_PropToolsState = PropToolsEnum.None;
             }
             return;
