@@ -524,7 +524,7 @@ public partial class InGameManager : MonoBehaviour
 								char[] zarez = new char[]{','};
 								char[] tacka = new char[]{';'};
 								string[] FragmentAward = elSingleton<DataBaseManager>.Instance.GetLevelFragment (InGameManager.LoadLevel).Split (tacka);
-								for (int i = 0; i < FragmentAward.Length; i++) {
+								for (int i = 0; i + 1 < FragmentAward.Length; i++) {
 										if (i >= 12)
 												break;
 					
