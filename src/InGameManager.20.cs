@@ -108,9 +108,8 @@ public partial class InGameManager : MonoBehaviour
 			yield break;
 		}
 		// Any type outside this list falls back to PointsTurns, but only for the reset below. The
-		// activity types are also sent to PointsTurns here, so the checks for ActivityEarth,
-		// ActivitySnowSlide, ActivityRocket and ActivityStepByStep further down can match only
-		// ActivityStepByStep.
+		// activity types are listed as well, so the checks for ActivityEarth,
+		// ActivitySnowSlide, ActivityRocket and ActivityStepByStep further down can match.
 		switch (tipNivoa)
 		{
 		case GameTypes.PointsTime:
@@ -124,6 +123,9 @@ public partial class InGameManager : MonoBehaviour
 		case GameTypes.RocketTurns:
 		case GameTypes.RocketTime:
 		case GameTypes.ActivityStepByStep:
+		case GameTypes.ActivityEarth:
+		case GameTypes.ActivitySnowSlide:
+		case GameTypes.ActivityRocket:
 			break;
 		default:
 			tipNivoa = GameTypes.PointsTurns;
@@ -620,6 +622,9 @@ public partial class InGameManager : MonoBehaviour
 					if (timeSoFar) {
 						timeSoFar.renderer.enabled = true;
 					}
+					collectCandy [0].SetActive (true);
+					collectCandy [0].SetCollectType (CollectTypeEnum.DropDown);
+					collectCandy [0].SetNum (bringDownNumber, true);
 				}
 				if (tipNivoa == GameTypes.CollectTurns) {
 					char[] ch = new char[] {
