@@ -565,9 +565,9 @@ public partial class InGameManager : MonoBehaviour
         checkForMoves = false;
         for (int columnNr = 0; columnNr < brojKolona; columnNr++)
         {
-            // The vertical pass stops one row early because each cell is paired with the cell
-            // above it.
-            for (int row = 0; row < brojVrsta - 1; row++)
+            // The vertical pass pairs each cell with the cell above it, so the top row is only
+            // counted.
+            for (int row = 0; row < brojVrsta; row++)
             {
                 GemScript gem = glavnaMatrica[columnNr, row];
                 if (gem == null)
@@ -578,7 +578,7 @@ public partial class InGameManager : MonoBehaviour
                 {
                     colorCounts[(int)gem.tipLoptice.GemColor]++;
                 }
-                if (checkLanac(new Vector2(columnNr, row), new Vector2(columnNr, row + 1)))
+                if (row + 1 < brojVrsta && checkLanac(new Vector2(columnNr, row), new Vector2(columnNr, row + 1)))
                 {
                     toRememberShuffle = 0;
                     return true;

@@ -294,6 +294,15 @@ namespace Game.Tests
                 Assert.NotNull(Shown(screen, "dlgLose/Panel/Button-again"));
                 Assert.Null(Shown(screen, "dlgContinue/Lablecontinu"));
             }
+
+            // Colour A's three gems are in the top, middle and bottom rows: a shuffle, not a loss.
+            using (HostRun host = MapTests.Player())
+            using (var game = Laid(host, "RDR DRD RDR", "ACB CAC CCA"))
+            {
+                string screen = game.Send("screen");
+                Assert.Equal("No more moves! Shuffling...", Shown(screen, "dlgBox/Panel/Label"));
+                Assert.Null(Shown(screen, "dlgLose/Panel/Button-again"));
+            }
         }
     }
 
