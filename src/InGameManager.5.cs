@@ -50,6 +50,7 @@ public partial class InGameManager : MonoBehaviour {
 		// Copied rather than shared, so item use during this level does not change the player's
 		// own counts until it is written back.
 		CandyForCollecting[] tmpCandy = new CandyForCollecting[this.CollectCandyCount];
+		this.collectCandy = tmpCandy;
 		this.UseItemCount = new int[Player.Instance.m_UseItemCount.Length];
 		Array.Copy(Player.Instance.m_UseItemCount, this.UseItemCount, Player.Instance.m_UseItemCount.Length);
 		for (int i = 0; i < this.CollectCandyCount; i++)
