@@ -907,7 +907,7 @@ public partial class InGameManager : MonoBehaviour
 				};
 				string[] array21 = text5.Split(separator17);
 				// Mystic settings are "rate;max".
-				this.MySticalJilv = float.Parse(array21[0]);
+				this.MySticalJilv = float.Parse(array21[0], CultureInfo.InvariantCulture);
 				this.MySticalMax = int.Parse(array21[1]);
 			}
 		}
@@ -932,7 +932,7 @@ public partial class InGameManager : MonoBehaviour
 				{
 					this.PrizeItemId.Add(int.Parse(array23[num76]));
 				}
-				this.PrizeJilv = float.Parse(array22[1]);
+				this.PrizeJilv = float.Parse(array22[1], CultureInfo.InvariantCulture);
 				this.PrizeMax = int.Parse(array22[2]);
 			}
 		}
