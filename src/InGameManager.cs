@@ -254,9 +254,8 @@ public partial class InGameManager : MonoBehaviour
 
         //otklucavanje novih nivoa
         int starCount = 0;
-        // Only levels with a nonzero stored value go on; the inner check for 0 can never pass
-        // after that.
-        if (elGameConfig.Get("world" + InGameManager.LoadWorld + "star" + InGameManager.LoadLevel, ref starCount) && starCount != 0)
+        // Only levels with a stored value go on; a value of 0 marks the first clear below.
+        if (elGameConfig.Get("world" + InGameManager.LoadWorld + "star" + InGameManager.LoadLevel, ref starCount))
         {
             if (elGameConfig.Get("world" + InGameManager.LoadWorld + "star" + InGameManager.LoadLevel, ref starCount) && starCount == 0)
             {
