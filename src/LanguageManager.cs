@@ -412,7 +412,7 @@ public class LanguageManager : elSingleton<LanguageManager> {
 		// First grows the text by 10% steps while it has at least 10% spare room on both axes, so
 		// small text is enlarged before any shrinking or wrapping. Relies on the renderer and
 		// collider bounds updating as soon as characterSize changes.
-		while(toAdjust.renderer.bounds.size.x * 1.1f < toAdjust.collider.bounds.size.x && toAdjust.renderer.bounds.size.y * 1.1f < toAdjust.collider.bounds.size.y)
+		while(toAdjust.renderer.bounds.size.x > 0f && toAdjust.renderer.bounds.size.x * 1.1f < toAdjust.collider.bounds.size.x && toAdjust.renderer.bounds.size.y * 1.1f < toAdjust.collider.bounds.size.y)
 			toAdjust.characterSize *= 1.1f;
 		// Without row splitting the text only shrinks by 10% steps until it fits both axes of the
 		// collider.
@@ -451,8 +451,8 @@ public class LanguageManager : elSingleton<LanguageManager> {
 						// Grows the current row until it overflows the collider width; the second
 						// test keeps a lone word on the row even when it alone is too wide, so
 						// every row gets at least one word and the loop always advances. The
-						// ternary clamps the index for the case where counter has reached the end.
-						while ((toAdjust.renderer.bounds.size.x < toAdjust.collider.bounds.size.x || toAdjust.text == wholeText[counter >= wholeText.Length ? wholeText.Length - 1 : counter]) && counter < wholeText.Length) {
+						// index counter - 1 is the word that starts the current row.
+						while ((toAdjust.renderer.bounds.size.x < toAdjust.collider.bounds.size.x || toAdjust.text == wholeText[counter - 1]) && counter < wholeText.Length) {
 							previous = toAdjust.text;
 							toAdjust.text += (chosenLanguage != "_jp" && chosenLanguage != "_zh") ? " " : string.Empty;
 							toAdjust.text += wholeText[counter];
