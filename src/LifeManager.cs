@@ -229,10 +229,10 @@ public class LifeManager : MonoBehaviour {
 			}
 			else
 			{
-				// The "...M" keys hold the time of the last pause. Seconds away are turned into
-				// whole lives, plus one more if the saved countdown ran out meanwhile. Example:
-				// count 600, away 2500 gives 1 + 1 = 2 lives and a new count of 1800 + (600 -
-				// 2500)... using the remainder rules below.
+				// The "...M" keys hold the time of the last pause. If the saved countdown ran out
+				// meanwhile, that gives one life plus one per whole period after it. Example:
+				// count 600, away 2500 gives 1 + 1 = 2 lives and a new count of 1800 - (1900 %
+				// 1800) = 1700.
 				dan = PlayerPrefs.GetInt("dayM");
 				mesec = PlayerPrefs.GetInt("monthM");
 				godina = PlayerPrefs.GetInt("yearM");
@@ -258,11 +258,11 @@ public class LifeManager : MonoBehaviour {
 					LifeManager.startCount = PlayerPrefs.GetFloat("count");
 					if(PlayerPrefs.GetFloat("count") < razlika)
 					{
-						dodaj++;
+						dodaj = 1 + (int)((razlika - LifeManager.startCount) / LifeManager.trajanjeZivota);
 						// The part of the absence after the saved count ran out is taken from a
 						// fresh full period, and razlika is zeroed so it is not taken off again
 						// below.
-						LifeManager.startCount = LifeManager.trajanjeZivota + (LifeManager.startCount - razlika);
+						LifeManager.startCount = LifeManager.trajanjeZivota - ((razlika - LifeManager.startCount) % LifeManager.trajanjeZivota);
 						razlika = 0;
 					}
 					

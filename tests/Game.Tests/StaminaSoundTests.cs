@@ -29,15 +29,32 @@ namespace Game.Tests
                 string again = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
                 Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 3", again);
 
-                // 61 minutes (two lives) pass on the device before the next start: LifeManager's saved
-                // moment of full stamina ("year"… "seconds", counted on from the clock by game time,
-                // which the host runs faster than the clock) is then that much nearer, here past.
+                // Moves LifeManager's saved moment of full stamina ("year"… "seconds") back, as if the
+                // player had been away that long; with a count, also the last pause ("yearM"…) and
+                // what was then left on the countdown.
                 string file = Path.Combine(host.Prefs, "PlayerPrefs.json");
-                JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-                DateTime full = new DateTime((int)prefs["year"], (int)prefs["month"], (int)prefs["day"], (int)prefs["hours"], (int)prefs["minutes"], (int)prefs["seconds"]).AddMinutes(-61);
-                prefs["year"] = full.Year; prefs["month"] = full.Month; prefs["day"] = full.Day;
-                prefs["hours"] = full.Hour; prefs["minutes"] = full.Minute; prefs["seconds"] = full.Second;
-                File.WriteAllText(file, prefs.ToJsonString());
+                void Away(int seconds, int? count)
+                {
+                    JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+                    foreach (string m in count == null ? new[] { "" } : new[] { "", "M" })
+                    {
+                        DateTime at = new DateTime((int)prefs["year" + m], (int)prefs["month" + m], (int)prefs["day" + m], (int)prefs["hours" + m], (int)prefs["minutes" + m], (int)prefs["seconds" + m]).AddSeconds(-seconds);
+                        prefs["year" + m] = at.Year; prefs["month" + m] = at.Month; prefs["day" + m] = at.Day;
+                        prefs["hours" + m] = at.Hour; prefs["minutes" + m] = at.Minute; prefs["seconds" + m] = at.Second;
+                    }
+                    if (count != null) prefs["count"] = count;
+                    File.WriteAllText(file, prefs.ToJsonString());
+                }
+
+                // Left with 1700 s on the countdown and away 2000 s: one life comes back, not two.
+                Away(2000, 1700);
+                string away = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
+                Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 4", away);
+
+                // 61 minutes (two lives) pass on the device before the next start: the saved moment
+                // of full stamina (counted on from the clock by game time, which the host runs
+                // faster than the clock) is then that much nearer, here past.
+                Away(61 * 60, null);
 
                 string later = HostRun.LastScreen(host.Run("wait 2;click ButtonTouch;wait 12;screen"));
                 Assert.Contains("Top/Tili/ButtonTili/Labeltili (0, 0): 5", later);
