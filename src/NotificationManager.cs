@@ -468,6 +468,7 @@ public class NotificationManager : MonoBehaviour
             // Stopped before DateTimeNow restarts it, so two counting loops never run together and
             // add two seconds per second.
             StopCoroutine("CountSecounds");
+            StopCoroutine("CheckServerTime");
             DateTimeNow();
             if (PlayerPrefs.HasKey("LastDailyRewards" + ServerManager.userID))
             {
