@@ -340,7 +340,7 @@ public class elNetManager : elSingleton<elNetManager>
                                         // gets the running weight totals and array6 the counts.
                                         // For example, pairs 3,5 and 4,1 give totals 3 and 7.
                                         string[] array7 = elSingleton<DataBaseManager>.Instance.GetLevelFragment(elSingleton<DataBaseManager>.Instance.SyncElementData[j]).Split(separator2);
-                                        for (int k = 0; k < array7.Length; k++)
+                                        for (int k = 0; k + 1 < array7.Length; k++)
                                         {
                                             if (k >= 12)
                                             {
