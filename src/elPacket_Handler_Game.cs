@@ -370,15 +370,15 @@ public class elPacket_Handler_Game : elPacketHandler
                         // Reads the fragment string as ';'-separated "weight,count" pairs starting
                         // at the second piece. Weights are summed, so pieces "3,1" and "5,2" give
                         // thresholds 3 and 8.
-                        for (int m = 0; m < tempPromt1.Length; m++)
+                        for (int m = 0; m < tempPromt1.Length - 1; m++)
                         {
                             if (m >= 12)
                             {
                                 break;
                             }
 
-                            // Indexes m + 1, which runs one past the end of the split array on the
-                            // last pass.
+                            // Indexes m + 1, so the loop stops one piece short of the end of the
+                            // split array.
                             string[] tempPromt = tempPromt1[m + 1].Split(splitReplit);
                             index += int.Parse(tempPromt[0]);
                             her[m] = index;
