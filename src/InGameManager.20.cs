@@ -365,12 +365,12 @@ public partial class InGameManager : MonoBehaviour
 				for(int sad=0;sad<v2.Length;sad++){
 					ActivitySnowBuff.Add(int.Parse(v2[sad]));
 				}
-				ActivitySnowPro[0]=float.Parse(v1[sto++]);
-				ActivitySnowProChange[0]=float.Parse(v1[sto++]);
-				ActivitySnowCount[0]=float.Parse(v1[sto++]);
-				ActivitySnowCountChange[0]=float.Parse(v1[sto++]);
-				ActivitySnowTurn[0]=float.Parse(v1[sto++]);
-				ActivitySnowRange[0]=float.Parse(v1[sto++]);
+				ActivitySnowPro[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowProChange[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowCount[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowCountChange[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowTurn[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowRange[0]=float.Parse(v1[sto++], CultureInfo.InvariantCulture);
 				sto=0;
 				var v3=tablaText[upos++].Split(ssc);
 				v2=v3[sto++].Split(ssf);
@@ -381,12 +381,12 @@ public partial class InGameManager : MonoBehaviour
 						ActivitySnowDebuffAdd.Add(int.Parse(v2[sad]));
 					}
 				}
-				ActivitySnowPro[1]=float.Parse(v3[sto++]);
-				ActivitySnowProChange[1]=float.Parse(v3[sto++]);
-				ActivitySnowCount[1]=float.Parse(v3[sto++]);
-				ActivitySnowCountChange[1]=float.Parse(v3[sto++]);
-				ActivitySnowTurn[1]=float.Parse(v3[sto++]);
-				ActivitySnowRange[1]=float.Parse(v3[sto++]);
+				ActivitySnowPro[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowProChange[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowCount[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowCountChange[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowTurn[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
+				ActivitySnowRange[1]=float.Parse(v3[sto++], CultureInfo.InvariantCulture);
 
 			} else if (tipNivoa == GameTypes.ActivityRocket) {
 				ActivityRocketReset=new List<int>();

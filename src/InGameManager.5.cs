@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class InGameManager : MonoBehaviour {
@@ -416,12 +417,12 @@ public partial class InGameManager : MonoBehaviour {
 			{
 				this.ActivitySnowBuff.Add(int.Parse(data1[n1]));
 			}
-			this.ActivitySnowPro[0] = float.Parse(data1s[i++]);
-			this.ActivitySnowProChange[0] = float.Parse(data1s[i++]);
-			this.ActivitySnowCount[0] = float.Parse(data1s[i++]);
-			this.ActivitySnowCountChange[0] = float.Parse(data1s[i++]);
-			this.ActivitySnowTurn[0] = float.Parse(data1s[i++]);
-			this.ActivitySnowRange[0] = float.Parse(data1s[i++]);
+			this.ActivitySnowPro[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowProChange[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowCount[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowCountChange[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowTurn[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowRange[0] = float.Parse(data1s[i++], CultureInfo.InvariantCulture);
 			
 			i = 0;
 			string[] data2s = strValue[valueID++].Split(separator);
@@ -440,12 +441,12 @@ public partial class InGameManager : MonoBehaviour {
 				}
 				
 			}
-			this.ActivitySnowPro[1] = float.Parse(data2s[i++]);
-			this.ActivitySnowProChange[1] = float.Parse(data2s[i++]);
-			this.ActivitySnowCount[1] = float.Parse(data2s[i++]);
-			this.ActivitySnowCountChange[1] = float.Parse(data2s[i++]);
-			this.ActivitySnowTurn[1] = float.Parse(data2s[i++]);
-			this.ActivitySnowRange[1] = float.Parse(data2s[i++]);
+			this.ActivitySnowPro[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowProChange[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowCount[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowCountChange[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowTurn[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
+			this.ActivitySnowRange[1] = float.Parse(data2s[i++], CultureInfo.InvariantCulture);
 			
 			string[] dataReset = strValue[valueID++].Split(separator);
 			for (int n1 = 0; n1 < dataReset.Length; ++n1)
