@@ -26,7 +26,7 @@ namespace FenvoBex
 			Serialize(ref stream, m_type);
 			Serialize(ref stream, (byte)(bGiveup ? 1 : 0));
 			Serialize(ref stream, tmp1);
-			Serialize(ref stream, (ushort)tmp2);
+			Serialize(ref stream, tmp2);
 			Serialize(ref stream, (ushort)0);
 			Serialize(ref stream, (ushort)0);
 			return stream.Data;
