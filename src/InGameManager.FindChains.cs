@@ -180,38 +180,38 @@ public partial class InGameManager : MonoBehaviour
                                                 int dodaci = 0;
                                                 if (!bodoviDodati)
                                                 {
-                                                bodoviDodati = true;
-                                                foreach (Vector2 vec in azuriranaLista)
-                                                {
-                                                    if (glavnaMatrica[(int)vec.x, (int)vec.y] != null && !glavnaMatrica[(int)vec.x, (int)vec.y].markedForDestroy)
+                                                    bodoviDodati = true;
+                                                    foreach (Vector2 vec in azuriranaLista)
                                                     {
-                                                        if (NoMultiple(glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.GemType))
+                                                        if (glavnaMatrica[(int)vec.x, (int)vec.y] != null && !glavnaMatrica[(int)vec.x, (int)vec.y].markedForDestroy)
                                                         {
-                                                            AddPoints(glavnaMatrica[(int)vec.x, (int)vec.y].polozajUmatrici, glavnaMatrica[(int)vec.x, (int)vec.y].pointValue, glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.VratiBoju(), false, false, true);
-                                                        }
-                                                        else
-                                                        {
-                                                            dodaci += (int)glavnaMatrica[(int)vec.x, (int)vec.y].pointValue;
+                                                            if (NoMultiple(glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.GemType))
+                                                            {
+                                                                AddPoints(glavnaMatrica[(int)vec.x, (int)vec.y].polozajUmatrici, glavnaMatrica[(int)vec.x, (int)vec.y].pointValue, glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.VratiBoju(), false, false, true);
+                                                            }
+                                                            else
+                                                            {
+                                                                dodaci += (int)glavnaMatrica[(int)vec.x, (int)vec.y].pointValue;
+                                                            }
                                                         }
                                                     }
-                                                }
 
-                                                foreach (Vector2 vec in drugaLista)
-                                                {
-                                                    if (glavnaMatrica[(int)vec.x, (int)vec.y] != null && !glavnaMatrica[(int)vec.x, (int)vec.y].markedForDestroy)
+                                                    foreach (Vector2 vec in drugaLista)
                                                     {
-                                                        if (NoMultiple(glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.GemType))
+                                                        if (glavnaMatrica[(int)vec.x, (int)vec.y] != null && !glavnaMatrica[(int)vec.x, (int)vec.y].markedForDestroy)
                                                         {
-                                                            AddPoints(glavnaMatrica[(int)vec.x, (int)vec.y].polozajUmatrici, glavnaMatrica[(int)vec.x, (int)vec.y].pointValue, glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.VratiBoju(), false, false, true);
-                                                        }
-                                                        else
-                                                        {
-                                                            dodaci += (int)glavnaMatrica[(int)vec.x, (int)vec.y].pointValue;
+                                                            if (NoMultiple(glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.GemType))
+                                                            {
+                                                                AddPoints(glavnaMatrica[(int)vec.x, (int)vec.y].polozajUmatrici, glavnaMatrica[(int)vec.x, (int)vec.y].pointValue, glavnaMatrica[(int)vec.x, (int)vec.y].tipLoptice.VratiBoju(), false, false, true);
+                                                            }
+                                                            else
+                                                            {
+                                                                dodaci += (int)glavnaMatrica[(int)vec.x, (int)vec.y].pointValue;
+                                                            }
                                                         }
                                                     }
-                                                }
 
-                                                AddPoints(scriptaKojisePuniAsText.polozajUmatrici, dodaci, scriptaKojisePuniAsText.tipLoptice.VratiBoju(), true, true, false);
+                                                    AddPoints(scriptaKojisePuniAsText.polozajUmatrici, dodaci, scriptaKojisePuniAsText.tipLoptice.VratiBoju(), true, true, false);
                                                 }
                                                 // Skips the removal marking below, so the piece just
                                                 // made special stays on the board.
