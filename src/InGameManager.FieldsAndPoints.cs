@@ -564,6 +564,7 @@ public partial class InGameManager : MonoBehaviour
 	bool NOaddEnergy = false;
 	
 	bool ProperPress;
+	bool properPressWaiting;
 	private Vector2 animirana1 = Vector2.one * -1f;
 	private Vector2 animirana2 = Vector2.one * -1f;
 	public int emoMaxAward = 100;

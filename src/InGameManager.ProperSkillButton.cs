@@ -105,8 +105,6 @@ public partial class InGameManager : MonoBehaviour
 		elSingleton<Player>.Instance.BuyProperSkill();
 	}
 
-	private bool properPressWaiting;
-
 	private void DoPressProperSkill(GameObject obj, bool state)
 	{
 		base.StartCoroutine(PressProperSkill(state));
