@@ -15,7 +15,7 @@ namespace Game.Tests
             var host = new HostRun();
             host.Run("wait 2;click ButtonTouch;wait 1;click dlgChoose/panel/jinniu;click dlgChoose/panel/ButtonRandom;click dlgChoose/panel/ButtonOK;wait 12");
             string file = Path.Combine(host.Prefs, "PlayerPrefs.json");
-            JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            JsonObject prefs = host.Saved();
             foreach (var (key, value) in saved) prefs[key] = value;
             File.WriteAllText(file, prefs.ToJsonString());
             return host;

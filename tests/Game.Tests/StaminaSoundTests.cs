@@ -35,7 +35,7 @@ namespace Game.Tests
                 string file = Path.Combine(host.Prefs, "PlayerPrefs.json");
                 void Away(int seconds, int? count)
                 {
-                    JsonObject prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+                    JsonObject prefs = host.Saved();
                     foreach (string m in count == null ? new[] { "" } : new[] { "", "M" })
                     {
                         DateTime at = new DateTime((int)prefs["year" + m], (int)prefs["month" + m], (int)prefs["day" + m], (int)prefs["hours" + m], (int)prefs["minutes" + m], (int)prefs["seconds" + m]).AddSeconds(-seconds);
