@@ -78,8 +78,7 @@ public class DlgExchange : MonoBehaviour
     {
         FenvoBex.Packet_Item_Store_SC rec = new FenvoBex.Packet_Item_Store_SC();
         rec.ByteToPacket(pData);
-        // Size counts only offers with m_IsShow equal to 2, and it also decides how many slots get
-        // filled below.
+        // Size counts only offers with m_IsShow equal to 2.
         int Size = rec.m_dataNum;
         for (int i = 0; i < rec.m_dataNum; i++)
         {
@@ -110,9 +109,8 @@ public class DlgExchange : MonoBehaviour
             m_ChangeObj[i].Show(false);
         }
 
-        // Slots 0 to Size-1 are shown with whatever sits at those indexes, so this relies on the
-        // shown offers using the lowest expend types in sequence.
-        for (int i = 0; i < Size; i++)
+        // Each slot shows the offer placed at its index, so gaps in the expend types leave gaps.
+        for (int i = 0; i < ChangeObjCount && i < m_itemStore.Length; i++)
         {
             if (m_itemStore[i] != null)
                 m_ChangeObj[i].SetData(m_itemStore[i]);
