@@ -7,6 +7,7 @@ namespace FenvoBex
 		public Packet_ChargeStamina_CS()
 			: base()
 		{
+			m_type = (ushort)PacketId.ChargeStamina_C2S;
 		}
 
 		/// <summary>

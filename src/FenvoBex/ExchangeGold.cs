@@ -7,6 +7,7 @@ namespace FenvoBex
 		public Packet_ExchangeGold_CS()
 			: base()
 		{
+			m_type = (ushort)PacketId.ExchangeGold_C2S;
 		}
 
 		/// <summary>

@@ -66,6 +66,8 @@ namespace FenvoBex
 		FriendDel_S2C		= PacketType.ePacketFriendDelSC,
 		FriendGive_C2S		= 236,
 		FriendGive_S2C		= PacketType.ePacketFriendGiveSC,
+		ChargeStamina_C2S	= 240,
+		ExchangeGold_C2S	= 242,
 
 		Item_Store_C2S		= 310,
 		Item_Store_S2C		= PacketType.ePacketItemStoreSC,
