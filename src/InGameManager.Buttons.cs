@@ -273,6 +273,11 @@ public partial class InGameManager : MonoBehaviour {
         gem.tipLoptice.GemType != GemTypeEnum.DeadMoveThrough &&
         gem.tipLoptice.GemType != GemTypeEnum.DropDown &&
         gem.tipLoptice.GemType != GemTypeEnum.FrozenContagious) {
+            // As with DoButtonMake, a shot whose coins can't be paid does not go ahead.
+            if (CoinManager.coins < 200) {
+                inAppOut = true;
+                yield break;
+            }
             m_PropToolsState = PropToolsEnum.None;
             potezDozvoljen = false;
             if (m_KillOneEff)
@@ -340,7 +345,8 @@ public partial class InGameManager : MonoBehaviour {
                 BreakJelly(gem.polozajUmatrici);
             }
             potezDozvoljen = false;
-            // 200 coins are taken on every completed shot, on top of the item use below.
+            // 200 coins are taken on every completed shot, on top of the item use below; the
+            // check at the top makes sure they are there.
             CoinManager.ReduceCoins(200);
             // Every slot holding the KillOne item gets UseItem, not only the slot that was
             // pressed.
