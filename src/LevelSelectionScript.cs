@@ -444,13 +444,13 @@ public class LevelSelectionScript : MonoBehaviour
 		{
 			string later = "event" + (i + 1).ToString("00");
 			GameObject eventObj = GameObject.Find(later);
-			UISprite eventSprite = eventObj.GetComponent<UISprite>();
-			UISprite eventBackground = eventObj.transform.Find("Background").GetComponent<UISprite>();
-			eventBackground.enabled = false;
 			if(!eventObj)
 			{
 				continue;
 			}
+			UISprite eventSprite = eventObj.GetComponent<UISprite>();
+			UISprite eventBackground = eventObj.transform.Find("Background").GetComponent<UISprite>();
+			eventBackground.enabled = false;
 			
 			int needLevel = elSingleton<DataBaseManager>.Instance.ActivityCount[i] - 1;
 			if(elSingleton<DataBaseManager>.Instance.GetStepLevelScore(i + 1) > 0 && eventBackground)
