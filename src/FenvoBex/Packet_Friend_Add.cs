@@ -121,9 +121,8 @@ namespace FenvoBex
 	        	byte bRet = 0;
 	        	bRet = (byte)(Deserialize(ref stream, bRet));
 		        m_friendGuid = (ulong)(Deserialize(ref stream, m_friendGuid));
-				// bRet is read but not checked, so the add dialog opens whatever result the server
-				// gives.
-				if(Application.loadedLevelName != "Mapscena")
+				// A bRet other than 0 is a refused add: nothing is shown and the entry stays.
+				if(bRet != 0 || Application.loadedLevelName != "Mapscena")
 					return;
 				
 				GameObject.Find("Root").GetComponent<LevelSelectionScript>().dlgBox.Show(true, LanguageManager.AddFriend.ToString(), null, null, false, false, 2);
