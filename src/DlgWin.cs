@@ -96,11 +96,13 @@ public class DlgWin : MonoBehaviour {
 		if (!elSingleton<Player>.Instance.SpendGem(jiage))
 			return;
 		  
+		// After a pick the cards left have no items yet: each is drawn from the pool as a pick is.
+		bool picked = m_SelItemCount > 0;
 		for (int i = 0; i < m_Item.Length; i++)
 		{
 			
 			if(m_Item[i].IsShow())
-				return;
+				continue;
 
 			if (m_SelItemCount == 0)
 			{
@@ -122,6 +124,11 @@ public class DlgWin : MonoBehaviour {
 						m_ShowItem.RemoveAt(random);
 					}
 				}
+			}
+			else if (picked)
+			{
+				ResulItem(i);
+				continue;
 			}
 			else
 			{
@@ -200,9 +207,10 @@ public class DlgWin : MonoBehaviour {
 				tgailv += m_ShowItem[j].m_Gailv;
 			}
 			// Weighted draw over the remaining pool. With weights 5,3,2 the total is 10 and gailv
-			// is 0..9, so 0..5 picks the first item, 6..8 the second and 9 the third.
+			// is 0..9, so 0..4 picks the first item, 5..7 the second and 8..9 the third. A pool
+			// whose weights are all 0 gives its first item.
 			int gailv = UnityEngine.Random.Range(0, tgailv);
-			if (gailv <= m_ShowItem[0].m_Gailv)
+			if (gailv < m_ShowItem[0].m_Gailv || tgailv == 0)
 			{
 				m_Item[i].SetItem(m_ShowItem[0]);
 				// Drawn items leave the pool, so each pool item can be revealed only once.
@@ -213,9 +221,9 @@ public class DlgWin : MonoBehaviour {
 				int count = m_ShowItem[0].m_Gailv;
 				for (int j = 1; j < m_ShowItem.Count; j++)
 				{
-					if (gailv > count)
+					if (gailv >= count)
 					{
-						if (gailv <= count + m_ShowItem[j].m_Gailv)
+						if (gailv < count + m_ShowItem[j].m_Gailv)
 						{
 							m_Item[i].SetItem(m_ShowItem[j]);
 							m_ShowItem.RemoveAt(j);
