@@ -122,8 +122,10 @@ public class elNetClient
            UnityEngine.Debug.LogError("Net Error - Close : " + e.Message);
        }
 
-       // Packets received but not yet dispatched are discarded.
+       // Packets received but not yet dispatched are discarded, and so are the bytes of a packet
+       // that was cut off, so the next connection's stream is framed from its start.
        m_ResultQueue.Clear();
+       receiveQueue.Reset();
        m_ClientSocket = null;
    }
 
@@ -284,6 +286,10 @@ public class elNetClient
            m_connectState = ConnectState.csFailed;
            return false;
        }
+        catch (InvalidOperationException)
+       {
+           // ConnectCallback ended this connect first; its outcome stands.
+       }
        return true;
    }
 
@@ -337,14 +343,19 @@ public class elNetClient
     
    private void ConnectCallback(IAsyncResult result)
    {
-       if (!IsSocketConnected(m_ClientSocket))
+       // The socket this connect was started on. A later Open or Disconnect that replaced or
+       // dropped it has given this connect up, so its outcome no longer counts.
+       TcpClient client = (TcpClient)result.AsyncState;
+       if (client != m_ClientSocket)
+           return;
+       if (!IsSocketConnected(client))
        {
            m_connectState = ConnectState.csFailed;
            return;
        }
        try
        {
-           m_ClientSocket.EndConnect(result);
+           client.EndConnect(result);
        }
        catch (System.ObjectDisposedException ode)
        {
@@ -352,15 +363,19 @@ public class elNetClient
            m_connectState = ConnectState.csFailed;
            return;
        }
+       catch (InvalidOperationException)
+       {
+           // Connect's own wait ended this connect first, and it succeeded.
+       }
        catch (Exception e)
        {
            m_connectState = ConnectState.csFailed;
            return;
        }
 
-       m_ClientSocket.ReceiveBufferSize = buffSize;
-       m_NetworkStream = m_ClientSocket.GetStream();
-       var buffer = new byte[m_ClientSocket.ReceiveBufferSize];
+       client.ReceiveBufferSize = buffSize;
+       m_NetworkStream = client.GetStream();
+       var buffer = new byte[client.ReceiveBufferSize];
 
         m_NetworkStream.BeginRead(buffer, 0, buffer.Length,
            new AsyncCallback(ReadCallback), buffer);
