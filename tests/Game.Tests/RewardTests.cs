@@ -106,9 +106,9 @@ namespace Game.Tests
                     Assert.Contains(Exchange + "01/Label (0, 0): 10/10", screens[0]);
                     Assert.Contains(Exchange + "01/obj_award/icon (0, 0): item01", screens[0]);
                     Assert.Contains(Exchange + "01/Button_exchange/Background02 (0, 0): liang", screens[0]);
-                    // Two offers fill the first two slots: the second, type 21, is not in the list.
+                    // Each offer shows in its type's slot: 31's is the twelfth; 21's stays hidden.
                     Assert.DoesNotContain(Exchange + "02", screens[0]);
-                    Assert.DoesNotContain(Exchange + "12", screens[0]);
+                    Assert.Contains(Exchange + "12/Label (0, 0): 0/", screens[0]);
 
                     Assert.Contains("dlgBox/Panel/Label (0, 0): Exchange successful!", screens[1]);
                     Assert.Contains(Exchange + "01/Label (0, 0): 0/10", screens[1]);
@@ -129,7 +129,11 @@ namespace Game.Tests
             using (var server = new GameServerRun())
             using (var host = server.Host())
             using (var other = server.Host())
+            using (var picker = server.Host())
             {
+                // A pool item of weight 0 ahead of item 10 (weight 1): the paid pick must draw item 10.
+                string table = Path.Combine(host.OwnResources(), "Tables", "TableLevel1.txt");
+                File.WriteAllText(table, File.ReadAllText(table).Replace("&10;0,0;1,1;1,1;50", "&11;0,0;1,1;1,1;0&10;0,0;1,1;1,1;1"));
                 host.Run(NewPlayer);
                 string[] screens;
                 using (var game = new LiveHost(host))
@@ -161,6 +165,17 @@ namespace Game.Tests
                 JsonObject prefs = other.Saved();
                 Assert.Equal(1400, (int)prefs["PropTools9"]);
                 Assert.Equal(102, (int)prefs["PropTools10"]);
+
+                // After the free pick, take-all pays the next price and draws the others from the pool.
+                picker.Run(NewPlayer);
+                using (var game = new LiveHost(picker))
+                {
+                    WinLevel1(game);
+                    screens = Screens(game.Send("click list/item0;wait 1;click awardlist/Button-all;wait 1;screen"));
+                }
+                Assert.Single(Enumerable.Range(1, 5), i => screens[0].Contains(Card + i + "/Sprite-item0 (0, 0): item10"));
+                Assert.DoesNotContain("Spritewen", screens[0]);
+                Assert.Equal(100 - 5 + 2, (int)picker.Saved()["PropTools10"]);
             }
         }
 
@@ -250,7 +265,7 @@ namespace Game.Tests
         /// A relay between the host and the server stand-in: it passes every frame on, but rewrites the
         /// server's replies of the types chosen, as a server that answers differently would.
         /// </summary>
-        sealed class Relay : IDisposable
+        internal sealed class Relay : IDisposable
         {
             public readonly int Port;
             readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -285,6 +300,8 @@ namespace Game.Tests
                         {
                             byte[] bytes = rewrite(frame);
                             to.Write(bytes, 0, bytes.Length);
+                            // A frame cut short of its own length: the line drops after it.
+                            if (BitConverter.ToUInt16(bytes, 0) > bytes.Length) break;
                         }
                     }
                     catch (IOException) { }

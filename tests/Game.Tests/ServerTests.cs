@@ -129,6 +129,15 @@ namespace Game.Tests
                 Assert.Contains("nivo01 (0, 0): b2", screens[2]);
                 Assert.Contains("dlgShop/Panel/panel/shopping/team01/item01/Label_name (0, 0): Shuffle", screens[3]);
                 Assert.Matches("(?s)recv 102 .*recv 230 .*GameServer listening.*recv 102 .*recv 310 ", server.Output);
+
+                // A reply cut off half-way drops the line: the next request connects again and reads its replies whole.
+                int cut = 0;
+                using (var relay = new RewardTests.Relay(server.Port, type => type == (ushort)FenvoBex.PacketType.ePacketFriendListSC && cut++ == 0, f => f.Take(f.Length / 2).ToArray()))
+                {
+                    host.Env["GAME_SERVER_PORT"] = relay.Port.ToString();
+                    string again = LastScreen(host.Run(Again + "click ButtonTop;wait 2;click ButtonTop;wait 2;screen"));
+                    Assert.Contains(Friend + "LabelName (0, 0): Lily", again);
+                }
             }
         }
 
@@ -251,6 +260,15 @@ namespace Game.Tests
                 Assert.Contains("dlgBox/Panel/Label (0, 0): Friend removed.", screens[5]);
                 Assert.DoesNotContain("Lily", screens[5]);
                 Assert.Contains(Friend + "LabelName (0, 0): Tom", screens[5]);
+
+                // A server that turns the add down (result 1): no notice, and the candidate stays.
+                using (var relay = new RewardTests.Relay(server.Port, type => type == (ushort)FenvoBex.PacketType.ePacketFriendAddSC, f => { if (f[12] == 1) f[13] = 1; return f; }))
+                {
+                    host.Env["GAME_SERVER_PORT"] = relay.Port.ToString();
+                    string refused = LastScreen(host.Run(Again + "click ButtonTop;wait 1.5;click dlgFriend/Panel/ButtonAdd;wait 1.5;click FriendBox/ButtonAdd;wait 1.5;screen"));
+                    Assert.DoesNotContain("dlgBox", refused);
+                    Assert.Contains(Friend + "ButtonAdd (0, 0): [button]", refused);
+                }
             }
         }
 
